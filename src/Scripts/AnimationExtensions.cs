@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections;
+
+public static class AnimationExtensions {
+
+	public static IEnumerator Play(this Animation animation, string clipName, bool useTimeScale, System.Action onComplete){
+		if(!useTimeScale){
+			AnimationState _currState = animation[clipName]; 
+			bool isPlaying = true; 
+			float _startTime= 0f; 
+			float _progressTime = 0F; 
+			float _timeAtLastFrame = 0F;
+			float _timeAtCurrentFrame = 0F;
+			float deltaTime = 0f ;
+			
+			animation.Play(clipName);
+			
+			_timeAtLastFrame = Time.realtimeSinceStartup;
+			while(isPlaying)
+			{
+				_timeAtCurrentFrame = Time.realtimeSinceStartup;
+				deltaTime = _timeAtCurrentFrame - _timeAtLastFrame;
+				_timeAtLastFrame = _timeAtCurrentFrame;
+				
+				_progressTime += deltaTime;
+				_currState.normalizedTime = _progressTime / _currState.length;
+				animation.Sample();
+				
+				if (_progressTime >= _currState.length)
+				{
+					if(_currState.wrapMode != WrapMode.Loop)
+					{
+						isPlaying = false;
+					} 
+					else
+					{
+						_progressTime = 0.0f;
+					}
+				}
+				yield return new WaitForEndOfFrame();
+			}
+			
+			yield return null;   
+			if(onComplete != null)
+				onComplete();
+		}else{
+			animation.Play (clipName);
+		}
+	}
+}
