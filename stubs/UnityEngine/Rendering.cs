@@ -142,14 +142,22 @@ namespace UnityEngine
 		public void Simulate(float t, bool withChildren, bool restart) { simulatedTime = restart ? t : simulatedTime + t; }
 	}
 
+	public class AudioClip : Object { }
+
+	// keeps what it is told to play; the clips it played one-shot are listed in `played`
 	public class AudioSource : Behaviour
 	{
 		bool playing;
+		[NonSerialized] internal List<string> played = new List<string>();
 
+		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public float panStereo { get; set; }
 		public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null && enabled) played.Add(clip.name); }
 	}
 
 	public struct AnimatorStateInfo

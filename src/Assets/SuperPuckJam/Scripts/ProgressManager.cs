@@ -1048,7 +1048,7 @@ public class ProgressManager : MonoBehaviour
                 }
             }
         }
-        if (GameCore.core.gameType == GameCore.GameType.StandardPlay)
+        if (GameCore.core.gameType == GameType.Classic)
         {           
             foreach (var goal in GameCore.core.profile.activeSpecialGoals)
             {
@@ -1134,7 +1134,7 @@ public class ProgressManager : MonoBehaviour
             }
         }
 
-        if (GameCore.core.gameType == GameCore.GameType.StandardPlay)
+        if (GameCore.core.gameType == GameType.Classic)
         {
             foreach (var goal in GameCore.core.profile.activeSpecialGoals)
             {
