@@ -24,7 +24,7 @@ public class FadeInOut : MonoBehaviour {
 		
 	}
 	
-	public void FadeIn(float FadeTime, float Delay = 0, bool InitColors = false) {
+	public void FadeIn(float FadeTime = 0.5f, float Delay = 0, bool InitColors = false) {
 		if (InitColors) {
 			InitializeColors();
 		}

@@ -306,7 +306,7 @@ public class GameController : MonoBehaviour {
 		player.maxLife = 3 + core.profile.upgrades.life;
 		player.life = player.maxLife;
 
-		if (GameCore.core.gameType == GameType.Hockey) {
+		if (GameCore.core.gameType == GameType.Classic) {
 			speed = 0.875f;
 			difficulty = GameCore.core.profile.settings.difficulty + 0.007f;
 			masterDifficultyIncrement = 0.00158f;
@@ -488,7 +488,7 @@ public class GameController : MonoBehaviour {
 		//Level Bonuses Below
 		ApplyLevelModifiers();
 
-		if (GameCore.core.gameType != GameType.Hockey) {
+		if (GameCore.core.gameType != GameType.Classic) {
 			masterGoldModifier *= 0.5f;
 			masterGoldModifierItems *= 0.5f;
 			masterGoldModifierGoals *= 0.5f;
@@ -3228,11 +3228,11 @@ public class GameController : MonoBehaviour {
 		}
 		GoalManager.ReplaceCompletedGoals ();
 		yield return StartCoroutine (panelGoals.Refresh());
-		if (GameCore.core.gameType == GameType.Hockey && GameCore.core.profile.activeSpecialGoals.Count > 0 && GameCore.core.profile.activeSpecialGoals[-10000].Complete()) {
+		if (GameCore.core.gameType == GameType.Classic && GameCore.core.profile.activeSpecialGoals.Count > 0 && GameCore.core.profile.activeSpecialGoals[-10000].Complete()) {
 			if (any) {
 				yield return new WaitForSeconds(0.8f);
 			}
-			panelGoals.SwitchModesOverride (GameType.Beer);
+			panelGoals.SwitchModesOverride ((int)GameType.Casual);
 
 			yield return new WaitForSeconds(0.8f);
 			GameCore.core.profile.statisticsTotals.weeklyGoalsCompleted++;
@@ -3252,11 +3252,11 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void SetMusicVolume(float Scale) {
-		audioMain.volume = core.settings.musicVolume * Scale;
-		audioAux.volume = core.settings.musicVolume * 0.5f * Scale;
-		player.audioSource.volume = core.settings.soundVolume * 0.6f * Scale;
-		player.enforcerAudioSource.volume = core.settings.soundVolume * Scale;
-		chargeSound.volume = core.settings.soundVolume * Scale;
+		audioMain.volume = core.profile.settings.musicVolume * Scale;
+		audioAux.volume = core.profile.settings.musicVolume * 0.5f * Scale;
+		player.audioSource.volume = core.profile.settings.soundVolume * 0.6f * Scale;
+		player.enforcerAudioSource.volume = core.profile.settings.soundVolume * Scale;
+		chargeSound.volume = core.profile.settings.soundVolume * Scale;
 		GameCore.core.SetAudioVolume(Scale);
 	}
 

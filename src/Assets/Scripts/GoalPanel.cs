@@ -223,7 +223,7 @@ public class GoalPanel : MonoBehaviour
 		else
 		{
 			
-			if ((GameCore.core.gameType == GameType.Derby && index == -10000 && GameCore.core.profile.activeSpecialGoals.Count > 0) || index > -10000)
+			if ((GameCore.core.gameType == GameType.Classic && index == -10000 && GameCore.core.profile.activeSpecialGoals.Count > 0) || index > -10000)
 			{
 				goalDetail.gameObject.SetActive(true);
 
@@ -322,7 +322,7 @@ public class GoalPanel : MonoBehaviour
 			else
 			{
 				//Check for weekly goal
-				if (GameCore.core.gameType == GameType.Derby)
+				if (GameCore.core.gameType == GameType.Classic)
 				{
 					goalDetail.gameObject.SetActive(false);
 					goalWeeklyNo.SetActive(true);

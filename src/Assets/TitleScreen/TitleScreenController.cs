@@ -1755,7 +1755,7 @@ public class TitleScreenController : MonoBehaviour
         }
     }
 
-    public void ApplyLevelUp(string UpgradeCode, bool SaveProfile)
+    public void ApplyLevelUp(string UpgradeCode, bool SaveProfile = true)
     {
         if (UpgradeCode == "Level-2")
         {

@@ -1234,7 +1234,7 @@ public class GoalManager : MonoBehaviour {
 				goal.Value.GoalComplete += GoalComplete;
 			}
 		}
-        if (GameCore.core.gameType == GameCore.GameType.NewGame)
+        if (GameCore.core.gameType == GameType.Classic)
         {
             foreach (var goal in GameCore.core.profile.activeSpecialGoals)
             {
@@ -1255,7 +1255,7 @@ public class GoalManager : MonoBehaviour {
 				goal.Value.GoalComplete -= GoalComplete;
 			}
 		}
-        if (GameCore.core.gameType == GameCore.GameType.NewGame)
+        if (GameCore.core.gameType == GameType.Classic)
         {
             foreach (var goal in GameCore.core.profile.activeSpecialGoals)
             {
