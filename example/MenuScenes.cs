@@ -77,13 +77,10 @@ namespace SuperPuckJam.Host
 			Build.SpriteRenderer(title.twink, "Twinkle", 0.2f, 0.2f);
 			Build.Body(title.twink, false, 0);
 
-			if (screenType != "TitleScreen")
-			{
-				title.textGold = Build.Text("Gold", canvas);
-				title.textGold.gameObject.AddComponent<Animator>();
-				title.coin = Build.Image("Coin", canvas).gameObject;
-				title.coin.AddComponent<Animator>();
-			}
+			title.textGold = Build.Text("Gold", canvas);
+			title.textGold.gameObject.AddComponent<Animator>();
+			title.coin = Build.Image("Coin", canvas).gameObject;
+			title.coin.AddComponent<Animator>();
 			switch (screenType)
 			{
 				case "MainMenu": MainMenu(title, canvas); break;

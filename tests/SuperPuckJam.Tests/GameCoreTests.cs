@@ -7,8 +7,8 @@ public class GameCoreTests
 	[Fact]
 	public void ASavedProfileLoadsBackWithItsGoldUpgradesGoalsRingsAndPuck()
 	{
-		string data = GameCoreScene.NewDataFolder();
-		GameCore core = GameCoreScene.Load(data);
+		string data = Play.NewDataFolder();
+		GameCore core = Play.Load(data);
 		Profile profile = core.profile;
 		profile.gold = 1234;
 		profile.upgrades.life = 2;
@@ -18,7 +18,7 @@ public class GameCoreTests
 		profile.equippedEquipment[(int)EquipmentSlot.Puck] = "Equipment-RainbowPuck";
 		core.SaveProfile();
 
-		Profile loaded = GameCoreScene.Load(data).profile;
+		Profile loaded = Play.Load(data).profile;
 
 		Assert.Equal(1234, loaded.gold);
 		Assert.Equal(2, loaded.upgrades.life);
@@ -36,7 +36,7 @@ public class GameCoreTests
 	[Fact]
 	public void ProgressCountsIntoARegisteredGoalUntilItCompletesOnce()
 	{
-		GameCore core = GameCoreScene.Load(GameCoreScene.NewDataFolder());
+		GameCore core = Play.Load(Play.NewDataFolder());
 		core.gameType = GameType.Classic;
 		Goal goal = new Goal { id = 3, name = "Throw 3 Pucks", counterPrimaryVariable = "pucksThrown", counterPrimaryGoal = 3 };
 		List<Goal> completed = new List<Goal>();
@@ -73,7 +73,7 @@ public class GameCoreTests
 	[Fact]
 	public void LevelsNeedMoreExperienceEachLevel()
 	{
-		GameCore core = GameCoreScene.Load(GameCoreScene.NewDataFolder());
+		GameCore core = Play.Load(Play.NewDataFolder());
 		Assert.Equal(0, core.GetNextLevelExperience(0));
 		float previousStep = 0;
 		for (int level = 1; level <= 26; level++)
@@ -87,8 +87,8 @@ public class GameCoreTests
 	[Fact]
 	public void AdjustCoinsRaisesCoinsChangedAndSaves()
 	{
-		string data = GameCoreScene.NewDataFolder();
-		GameCore core = GameCoreScene.Load(data);
+		string data = Play.NewDataFolder();
+		GameCore core = Play.Load(data);
 		int raised = 0;
 		core.CoinsChanged.AddListener(() => raised++);
 
@@ -96,13 +96,13 @@ public class GameCoreTests
 		core.AdjustCoins(-100);
 
 		Assert.Equal(2, raised);
-		Assert.Equal(200, GameCoreScene.Load(data).profile.gold);
+		Assert.Equal(200, Play.Load(data).profile.gold);
 	}
 
 	[Fact]
 	public void ACoinPackPurchaseIsAnsweredUnpaidAndLeavesTheCoins()
 	{
-		GameCore core = GameCoreScene.Load(GameCoreScene.NewDataFolder());
+		GameCore core = Play.Load(Play.NewDataFolder());
 		core.profile.gold = 50;
 		List<string> failures = new List<string>();
 		System.Action<int, string> failed = (code, message) => failures.Add(message);
