@@ -151,6 +151,33 @@ namespace SuperPuckJam.Host
 			Build.Button("Events", settings, title.ToggleEvents);
 			title.eventsView = Build.UI("EventsView", settings, false);
 			title.events = Build.Text("EventList", title.eventsView.transform);
+			title.activeMessagePrefab = MessagePrefab();
+		}
+
+		// the window a server message opens in, with the weekly goal panel it may show
+		static GameObject MessagePrefab()
+		{
+			GameObject prefab = Engine.Prefab("Message");
+			ActiveMessageController message = prefab.AddComponent<ActiveMessageController>();
+			message.myTransform = prefab.AddComponent<RectTransform>();
+			message.background = prefab.AddComponent<Image>();
+			message.title = Build.Text("MessageTitle", prefab.transform);
+			message.message = Build.Text("MessageText", prefab.transform);
+			message.buttonMain = Build.Button("MessageOpen", prefab.transform);
+			message.buttonDismiss = Build.Button("MessageDismiss", prefab.transform);
+			GameObject panel = Build.UI("WeeklyGoal", prefab.transform, false);
+			message.goalPanel = panel.AddComponent<GoalPanel>();
+			message.goalPanel.myTransform = panel.GetComponent<RectTransform>();
+			message.goalPanel.goalButtons = new Button[3];
+			for (int i = 0; i < 3; i++)
+			{
+				message.goalPanel.goalButtons[i] = Build.Button("WeeklyGoal" + (i + 1), panel.transform);
+				message.goalPanel.goalButtons[i].gameObject.AddComponent<ButtonEffect>();
+			}
+			message.goalPanel.goalDetail = Build.Button("WeeklyGoalDetail", panel.transform, message.goalPanel.HideDetails, false);
+			message.goalPanel.goalDetail.gameObject.AddComponent<ButtonEffect>();
+			Fill.In(message.goalPanel, panel.transform);
+			return prefab;
 		}
 
 		// the confirm, error and rename windows of the stores

@@ -276,6 +276,7 @@ public class GameController : MonoBehaviour {
 		puckImage = core.puckImages[core.profile.equipment[core.profile.equippedEquipment[3]].imageNumber];
 		StartCoroutine (PeriodicUpdate());
 		googleAnalytics.LogScreen ("Game");
+		PrepareAds ();
 	}
 
 	public void ReadyGo() {
