@@ -349,7 +349,7 @@ namespace SuperPuckJam.Host
 			game.readyText = Faded("Ready", hud, "Ready");
 			game.goText = Faded("Go", hud, "Go!");
 			game.textGameOver = Faded("GameOver", hud, "Game Over");
-			game.textGameOver.AddComponent<Button>();
+			game.textGameOver.AddComponent<Button>().onClick.AddPersistentListener(game.LoadGameOver);
 			game.buttonDone = Host.Build.Button("Done", hud, game.LoadGameOver, false).gameObject;
 
 			game.choiceArrows = Host.Build.UI("ChoiceArrows", hud, false);

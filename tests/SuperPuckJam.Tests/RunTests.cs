@@ -71,4 +71,86 @@ public class RunTests
 		Assert.Equal(Boss.None, BossManager.bossManager.currentBoss);
 		Assert.True(GameCore.core.statistics.goldCollected >= gold + BossManager.bossManager.jamboniGold * game.masterGoldModifierBosses);
 	}
+
+	[Fact]
+	public void ADragBackFromTheLeftZoneThrowsAMovingPuck()
+	{
+		GameController game = Play.StartRun();
+		Program.Drag(200, 300, 60, 250, 0.1f);
+		Program.Wait(0.2f);
+
+		GameObject puck = game.puckPool.objects.Find(p => p.activeInHierarchy);
+		Assert.NotNull(puck);
+		Assert.True(puck.GetComponent<Rigidbody2D>().velocity.x > 3);
+		Assert.Equal(1, GameCore.core.statistics.pucksThrown);
+	}
+
+	[Fact]
+	public void ATapWithAFullStickMeterSwingsTheStick()
+	{
+		GameController game = Play.StartRun();
+		game.player.swing = 1;
+		Play.Do("touch 200 300");
+
+		Assert.Equal(1, GameCore.core.statistics.stickSwung);
+		Assert.True(game.player.swing < 0.1f);
+	}
+
+	[Fact]
+	public void TheUpArrowOnAnUpChoiceIsAChoiceMade()
+	{
+		GameController game = Play.StartRun();
+		for (int i = 0; i < 50 && game.gameMode != GameMode.Choice; i++)
+		{
+			game.gameMode = GameMode.Normal;
+			game.gameModeTimer = 0;
+			Program.Wait(Program.Frame);
+		}
+		Assert.Equal(GameMode.Choice, game.gameMode);
+		game.choiceMode = 1;
+
+		Play.Do("click UpArrow");
+
+		Assert.False(game.choiceText.activeSelf);
+		Assert.False(game.downArrow.activeSelf);
+		GameObject wall = System.Array.Find(System.Linq.Enumerable.ToArray(Engine.Objects), o => o.name == "Glass(Clone)" || o.name == "Tires(Clone)");
+		Assert.Equal("Untagged", wall.tag);
+	}
+
+	[Fact]
+	public void ACollectedGoldItemAddsItsGold()
+	{
+		GameController game = Play.StartRun();
+		float gold = game.gold;
+		Object.Instantiate(game.items[(int)CrateItem.Cash], game.offscreen, Quaternion.identity);
+		Program.Wait(3f);
+
+		Assert.Equal(1, GameCore.core.statistics.itemsCollected);
+		Assert.Equal(gold + 50, game.gold);
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndASecondPauseStartsItAgain()
+	{
+		GameController game = Play.StartRun();
+		Play.Do("click Pause");
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(game.paused);
+		Play.Do("click Resume");
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(game.paused);
+	}
+
+	[Fact]
+	public void ARunLostEndsOnTheGameOverSceneWithTheGameSaved()
+	{
+		GameController game = Play.StartRun();
+		game.player.life = 1;
+		Play.Peon(game.player.myTransform.position + new Vector3(1.6f, -0.4f, 0));
+		Play.Do("wait 12", "click Done", "wait 1");
+
+		Assert.Equal("GameOver", Engine.SceneName);
+		Assert.Equal(1, ProfileLoader.Load().gamesPlayed);
+		Assert.Equal(1, ProfileLoader.Load().statisticsTotals.gamesPlayed);
+	}
 }
