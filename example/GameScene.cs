@@ -384,6 +384,7 @@ namespace SuperPuckJam.Host
 			Host.Build.Button("KeepGoal", dismiss, game.HideConfirmDismiss);
 
 			game.swirl = Host.Build.Obj("Swirl", null, false);
+			game.swirl.AddComponent<ParticleSystem>();
 			Host.Build.SpriteRenderer(Host.Build.Obj("SwirlSprite", game.swirl.transform), "Swirl");
 			game.puckChargeParticles = Host.Build.Obj("PuckCharge", game.player.transform).AddComponent<ParticleSystem>();
 			game.puckChargeParticlesDone = Host.Build.Obj("PuckChargeDone", game.player.transform, false);

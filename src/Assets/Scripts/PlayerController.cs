@@ -274,6 +274,11 @@ public class PlayerController : MonoBehaviour
 			}
 		}
 
+		// the tutorial's enemies teach, they do not end the run
+		if (life <= 0 && tutorialMode)
+		{
+			life = 1;
+		}
 		if (life <= 0 && GameCore.core.profile.upgrades.delivery > 0 && game.savedItem != null && game.savedItem.life > 0)
 		{
 			life = 0;
