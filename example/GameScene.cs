@@ -176,10 +176,10 @@ namespace SuperPuckJam.Host
 			game.keg = Projectile("Keg", "Keg", 1, 100, 5, 0.8f);
 			game.kegBig = Projectile("KegBig", "KegL", 3, 250, 15, 1.2f);
 			game.blimpKeg = Projectile("BlimpKeg", "BKeg", 1, 100, 5, 0.8f);
-			game.tire = Projectile("Tire", "Tir", 2, 100, 0, 0.8f, true);
 			game.tires = Projectile("Tires", "Tir", 3, 150, 0, 1.2f, true);
 			game.glass = Projectile("Glass", "Gla", 1, 100, 0, 1.2f, true);
 			game.tShirt = Projectile("TShirt", "TSh", 1, 50, 0, 0.5f, false, 0.3f);
+			game.tShirt.AddComponent<Animator>();
 			game.goalieStick = new GameObject[5];
 			for (int i = 0; i < 5; i++)
 			{
@@ -196,6 +196,7 @@ namespace SuperPuckJam.Host
 			game.bottlePiece = Visual("BottlePiece", 2);
 			game.cratePiece = Visual("CratePiece", 2);
 			game.kegPiece = Visual("KegPiece", 2);
+			game.tire = Visual("Tire", 2);
 			game.waveAttack = Visual("WaveAttack", 1.5f, 0);
 			game.waveAttackUltra = Visual("WaveAttackUltra", 1.5f, 0);
 			game.bottlePieces = Host.Build.Sprites("BottlePiece", 3);
@@ -637,7 +638,7 @@ namespace SuperPuckJam.Host
 			jamboni.rigidBody2D = Host.Build.Body(go, true, 0);
 			Host.Build.SpriteRenderer(go, "Jamboni", 3, 2);
 			jamboni.hitCollider = Host.Build.Box(go, 2.8f, 1.8f, true);
-			jamboni.shieldCollider = Host.Build.Box(go, 0.4f, 1.6f, true, -1.6f, 0);
+			jamboni.shieldCollider = Host.Build.Box(go, 0.4f, 0.8f, true, -1.6f, -0.5f);
 			jamboni.audioSource = go.AddComponent<AudioSource>();
 			jamboni.gunner = Part("Gunner", go.transform, new Vector3(0.3f, 1.2f, 0), true);
 			jamboni.blade = Part("Blade", go.transform, new Vector3(-1.6f, -0.4f, 0), true);

@@ -13,8 +13,8 @@ public class BossManager : MonoBehaviour
 
 	public GameObject jamboniPrefab;
 	public GameObject blimpPrefab;
-	public Vector3 jamboniStart = new Vector3(12f, -2.5f, 0f);
-	public Vector3 blimpStart = new Vector3(12f, 3f, 0f);
+	public Vector3 jamboniStart = new Vector3(-12f, -2.5f, 0f);
+	public Vector3 blimpStart = new Vector3(12f, 1.5f, 0f);
 	public Vector3 goalieStart = new Vector3(10.5f, -2f, 0f);
 
 	public float firstBossDistance = 1500f;
@@ -25,6 +25,7 @@ public class BossManager : MonoBehaviour
 	public float blimpLife = 60f;
 	public float goalieLife = 12f;
 	public float goalieGold = 300f;
+	public float bossFightTime = 600f;
 	public float jamboniGold = 1000f;
 	public float blimpGold = 1500f;
 
@@ -62,6 +63,7 @@ public class BossManager : MonoBehaviour
 
 		currentBoss = boss;
 		game.gameMode = GameMode.Boss;
+		game.gameModeTimer = bossFightTime;
 		if (boss == Boss.Jamboni)
 		{
 			DisplayController.display.FlashBossAnnounce("The Jamboni", "Level " + (level + 1));
