@@ -696,7 +696,7 @@ public class GameController : MonoBehaviour {
 
 		frameRateDeltaTime += (GameCore.core.timeScaleIndependentUpdate.deltaTime - frameRateDeltaTime) * 0.1f;
 		frameRate = 1.0f / frameRateDeltaTime;
-		if (Input.GetKey (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			Pause ();
 		}
 

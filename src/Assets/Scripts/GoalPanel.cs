@@ -506,7 +506,7 @@ public class GoalPanel : MonoBehaviour
 			}
 
 			goalNames[kvp.Key].text = kvp.Value.name;
-			goalGold[kvp.Key].text = Mathf.Round(kvp.Value.gold * GameController.game.masterGoldModifierGoals).ToString();
+			goalGold[kvp.Key].text = Mathf.Round(kvp.Value.gold * (GameController.game == null ? TitleScreenController.title.masterGoldModifierGoals : GameController.game.masterGoldModifierGoals)).ToString();
 			goalStatuses[kvp.Key].text = (primary + secondary).ToString("#0") + "/" + (kvp.Value.counterPrimaryGoal + kvp.Value.counterSecondaryGoal);
 			goalGoldImage[kvp.Key].sprite = goldSprite;
 

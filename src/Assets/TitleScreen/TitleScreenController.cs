@@ -230,7 +230,7 @@ public class TitleScreenController : MonoBehaviour
                     GameCore.core.adsShown++;
                     HZVideoAd.Show();
                 }
-                else if (HZIncentivizedAd.IsAvailable())
+                else if (HZInterstitialAd.IsAvailable())
                 {
                     GameCore.core.adsShown++;
                     HZInterstitialAd.Show();
@@ -699,7 +699,7 @@ public class TitleScreenController : MonoBehaviour
             modifierTertiary = j.GetField("modifierTertiary").f,
             modifierTertiaryVariable = j.GetField("modifierTertiaryVariable").str,
             active = j.GetField("active").b,
-            eventId = j.GetField("modifierTertiaryVariable").str,
+            eventId = j.GetField("eventId").str,
             imageUrl = j.GetField("imageUrl").str,
             linkUrl = j.GetField("linkUrl").str,
             message = j.GetField("message").str,
@@ -1312,7 +1312,7 @@ public class TitleScreenController : MonoBehaviour
         this.foreground.enabled = true;
         this.foreground.color = new Color(0f, 0f, 0f, 0.5f);
         Cost = Mathf.Round(Cost / 2f * this.masterUpgradeItemDiscount);
-        if (Cost <= GameCore.core.profile.gold)
+        if (Cost * 2f <= GameCore.core.profile.gold)
         {
             this.confirmCostText.text = "UPGRADE FOR " + (Cost * 2f);
             this.confirmCancelText.text = "CANCEL";
@@ -1338,6 +1338,7 @@ public class TitleScreenController : MonoBehaviour
         this.foreground.enabled = true;
         this.foreground.color = new Color(0f, 0f, 0f, 0.5f);
         this.renameText.text = Title;
+        this.renameButton.onClick.RemoveAllListeners();
         this.renameButton.onClick.AddListener(() => ConfirmRenameEquipment(Item));
     }
 
@@ -1718,7 +1719,7 @@ public class TitleScreenController : MonoBehaviour
         }
         if (UpgradeCode == "Equipment-PlayoffBeard")
         {
-            GameCore.core.AddEquipment(UpgradeCode, 8, "masterLuckModifier", 0.12f, EquipmentSlot.Face);
+            GameCore.core.AddEquipment(UpgradeCode, 8, "masterLuckPercentage", 0.12f, EquipmentSlot.Face);
         }
         if (UpgradeCode == "Equipment-GoldenMask")
         {
@@ -2019,7 +2020,7 @@ public class TitleScreenController : MonoBehaviour
 
         bool levelUp = true;
 
-        while (GameCore.core.profile.perceivedExperience < GameCore.core.profile.experience)
+        while (GameCore.core.profile.perceivedExperience < GameCore.core.profile.experience && GameCore.core.profile.perceivedLevel < 26)
         {
             float currentExp = GameCore.core.profile.perceivedExperience;
             float startingExp = GameCore.core.GetNextLevelExperience((int)GameCore.core.profile.perceivedLevel - 1);
@@ -2052,7 +2053,7 @@ public class TitleScreenController : MonoBehaviour
                 yield return 0;
             }
             GameCore.core.profile.perceivedExperience = endingExp;
-            if (levelUp && GameCore.core.profile.perceivedLevel < 25)
+            if (levelUp && GameCore.core.profile.perceivedLevel < 26)
             {
                 bar.LevelUp(true, false);
                 yield return new WaitForSeconds(2.7f);

@@ -121,6 +121,12 @@ public class Puck : MonoBehaviour
 		particleCharge.SetActive(true);
 	}
 	
+	// The 8-second disable of Reset: Invoke only calls a method without parameters
+	void Disable ()
+	{
+		Disable(true);
+	}
+	
 	void Inactivate ()
 	{
 		gameObject.SetActive(false);

@@ -258,8 +258,8 @@ public class GoalManager : MonoBehaviour {
 				returnGoal.name = "Destroy 20 Crates & 20 Kegs";
 				returnGoal.description = "Destroy 20 crates and 20 kegs with your pucks";
 				returnGoal.gold = 600;
-				returnGoal.counterPrimaryName = "Bottles Destroyed";
-				returnGoal.counterPrimaryVariable = "bottlesKilled";
+				returnGoal.counterPrimaryName = "Crates Destroyed";
+				returnGoal.counterPrimaryVariable = "cratesKilled";
 				returnGoal.counterPrimaryGoal = 20;
 				returnGoal.counterSecondaryName = "Kegs Destroyed";
 				returnGoal.counterSecondaryVariable = "kegsKilled";
@@ -508,7 +508,7 @@ public class GoalManager : MonoBehaviour {
 				break;	
 			case 53:
 				returnGoal.name = "Perform 250 Groin and Face Shots";
-				returnGoal.description = "Get hit by 25 kegs and 150 enemies during game play";
+				returnGoal.description = "Perform 250 groin shots and 250 face shots";
 				returnGoal.gold = 2500;
 				returnGoal.counterPrimaryName = "Groin Shots";
 				returnGoal.counterPrimaryVariable = "groinShots";
@@ -529,7 +529,7 @@ public class GoalManager : MonoBehaviour {
 				break;	
 			case 55:
 				returnGoal.name = "Defeat 15 Goalies & 5 Jambonis";
-				returnGoal.description = "Defeat 10 Goalies";
+				returnGoal.description = "Defeat 15 goalies and 5 Jambonis";
 				returnGoal.gold = 3500;
 				returnGoal.counterPrimaryName = "Goalies Defeated";
 				returnGoal.counterPrimaryVariable = "goaliesKilled";

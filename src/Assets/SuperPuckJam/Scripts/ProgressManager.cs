@@ -1015,7 +1015,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (goal.Value.counterPrimaryVariable != null && goal.Value.counterPrimaryVariable!=string.Empty)
                 {
-                    if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound")
+                    if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound" && goal.Value.counterPrimaryVariable != "petLevelFound")
                     {
                         ProgressManager.RegisterEvent(goal.Value.counterPrimaryVariable, goal.Value.PrimaryUpdated);
                     }
@@ -1026,7 +1026,7 @@ public class ProgressManager : MonoBehaviour
                 }
                 if (goal.Value.counterSecondaryVariable != null && goal.Value.counterSecondaryVariable != string.Empty)
                 {
-                    if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound")
+                    if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound" && goal.Value.counterSecondaryVariable != "petLevelFound")
                     {
                         ProgressManager.RegisterEvent(goal.Value.counterSecondaryVariable, goal.Value.SecondaryUpdated);
                     }
@@ -1037,7 +1037,7 @@ public class ProgressManager : MonoBehaviour
                 }
                 if (goal.Value.counterTertiaryVariable != null && goal.Value.counterTertiaryVariable != string.Empty)
                 {
-                    if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound")
+                    if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound" && goal.Value.counterTertiaryVariable != "petLevelFound")
                     {
                         ProgressManager.RegisterEvent(goal.Value.counterTertiaryVariable, goal.Value.TertiaryUpdated);
                     }
@@ -1056,7 +1056,7 @@ public class ProgressManager : MonoBehaviour
                 {
                     if (goal.Value.counterPrimaryVariable != null && goal.Value.counterPrimaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound")
+                        if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound" && goal.Value.counterPrimaryVariable != "petLevelFound")
                         {
                             ProgressManager.RegisterEvent(goal.Value.counterPrimaryVariable, goal.Value.PrimaryUpdated);
                         }
@@ -1067,7 +1067,7 @@ public class ProgressManager : MonoBehaviour
                     }
                     if (goal.Value.counterSecondaryVariable != null && goal.Value.counterSecondaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound")
+                        if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound" && goal.Value.counterSecondaryVariable != "petLevelFound")
                         {
                             ProgressManager.RegisterEvent(goal.Value.counterSecondaryVariable, goal.Value.SecondaryUpdated);
                         }
@@ -1078,7 +1078,7 @@ public class ProgressManager : MonoBehaviour
                     }
                     if (goal.Value.counterTertiaryVariable != null && goal.Value.counterTertiaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound")
+                        if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound" && goal.Value.counterTertiaryVariable != "petLevelFound")
                         {
                             ProgressManager.RegisterEvent(goal.Value.counterTertiaryVariable, goal.Value.TertiaryUpdated);
                         }
@@ -1100,7 +1100,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (goal.Value.counterPrimaryVariable != null && goal.Value.counterPrimaryVariable != string.Empty)
                 {
-                    if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound")
+                    if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound" && goal.Value.counterPrimaryVariable != "petLevelFound")
                     {
                         ProgressManager.UnRegisterEvent(goal.Value.counterPrimaryVariable, goal.Value.PrimaryUpdated);
                     }
@@ -1111,7 +1111,7 @@ public class ProgressManager : MonoBehaviour
                 }
                 if (goal.Value.counterSecondaryVariable != null && goal.Value.counterSecondaryVariable != string.Empty)
                 {
-                    if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound")
+                    if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound" && goal.Value.counterSecondaryVariable != "petLevelFound")
                     {
                         ProgressManager.UnRegisterEvent(goal.Value.counterSecondaryVariable, goal.Value.SecondaryUpdated);
                     }
@@ -1122,7 +1122,7 @@ public class ProgressManager : MonoBehaviour
                 }
                 if (goal.Value.counterTertiaryVariable != null && goal.Value.counterTertiaryVariable != string.Empty)
                 {
-                    if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound")
+                    if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound" && goal.Value.counterTertiaryVariable != "petLevelFound")
                     {
                         ProgressManager.UnRegisterEvent(goal.Value.counterTertiaryVariable, goal.Value.TertiaryUpdated);
                     }
@@ -1142,7 +1142,7 @@ public class ProgressManager : MonoBehaviour
                 {
                     if (goal.Value.counterPrimaryVariable != null && goal.Value.counterPrimaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound")
+                        if (goal.Value.counterPrimaryVariable != "maximumCombo" && goal.Value.counterPrimaryVariable != "ringLevelFound" && goal.Value.counterPrimaryVariable != "petLevelFound")
                         {
                             ProgressManager.UnRegisterEvent(goal.Value.counterPrimaryVariable, goal.Value.PrimaryUpdated);
                         }
@@ -1153,7 +1153,7 @@ public class ProgressManager : MonoBehaviour
                     }
                     if (goal.Value.counterSecondaryVariable != null && goal.Value.counterSecondaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound")
+                        if (goal.Value.counterSecondaryVariable != "maximumCombo" && goal.Value.counterSecondaryVariable != "ringLevelFound" && goal.Value.counterSecondaryVariable != "petLevelFound")
                         {
                             ProgressManager.UnRegisterEvent(goal.Value.counterSecondaryVariable, goal.Value.SecondaryUpdated);
                         }
@@ -1164,7 +1164,7 @@ public class ProgressManager : MonoBehaviour
                     }
                     if (goal.Value.counterTertiaryVariable != null && goal.Value.counterTertiaryVariable != string.Empty)
                     {
-                        if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound")
+                        if (goal.Value.counterTertiaryVariable != "maximumCombo" && goal.Value.counterTertiaryVariable != "ringLevelFound" && goal.Value.counterTertiaryVariable != "petLevelFound")
                         {
                             ProgressManager.UnRegisterEvent(goal.Value.counterTertiaryVariable, goal.Value.TertiaryUpdated);
                         }
@@ -1182,7 +1182,7 @@ public class ProgressManager : MonoBehaviour
     {
         if (goal.counterPrimaryVariable != null && goal.counterPrimaryVariable != string.Empty)
         {
-            if (goal.counterPrimaryVariable != "maximumCombo" && goal.counterPrimaryVariable != "ringLevelFound")
+            if (goal.counterPrimaryVariable != "maximumCombo" && goal.counterPrimaryVariable != "ringLevelFound" && goal.counterPrimaryVariable != "petLevelFound")
             {
                 ProgressManager.UnRegisterEvent(goal.counterPrimaryVariable, goal.PrimaryUpdated);
             }
@@ -1193,7 +1193,7 @@ public class ProgressManager : MonoBehaviour
         }
         if (goal.counterSecondaryVariable != null && goal.counterSecondaryVariable != string.Empty)
         {
-            if (goal.counterSecondaryVariable != "maximumCombo" && goal.counterSecondaryVariable != "ringLevelFound")
+            if (goal.counterSecondaryVariable != "maximumCombo" && goal.counterSecondaryVariable != "ringLevelFound" && goal.counterSecondaryVariable != "petLevelFound")
             {
                 ProgressManager.UnRegisterEvent(goal.counterSecondaryVariable, goal.SecondaryUpdated);
             }
@@ -1204,7 +1204,7 @@ public class ProgressManager : MonoBehaviour
         }
         if (goal.counterTertiaryVariable != null && goal.counterTertiaryVariable != string.Empty)
         {
-            if (goal.counterTertiaryVariable != "maximumCombo" && goal.counterTertiaryVariable != "ringLevelFound")
+            if (goal.counterTertiaryVariable != "maximumCombo" && goal.counterTertiaryVariable != "ringLevelFound" && goal.counterTertiaryVariable != "petLevelFound")
             {
                 ProgressManager.UnRegisterEvent(goal.counterTertiaryVariable, goal.TertiaryUpdated);
             }
