@@ -176,6 +176,8 @@ namespace SuperPuckJam.Host
 			}
 			message.goalPanel.goalDetail = Build.Button("WeeklyGoalDetail", panel.transform, message.goalPanel.HideDetails, false);
 			message.goalPanel.goalDetail.gameObject.AddComponent<ButtonEffect>();
+			Build.Button("NextGoals", panel.transform).onClick.AddPersistentListener(message.goalPanel, "SwitchModes", 1);
+			Build.Button("PreviousGoals", panel.transform).onClick.AddPersistentListener(message.goalPanel, "SwitchModes", -1);
 			Fill.In(message.goalPanel, panel.transform);
 			return prefab;
 		}

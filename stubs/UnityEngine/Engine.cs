@@ -473,7 +473,7 @@ namespace UnityEngine
 			}
 			if (value is Events.UnityEventBase)
 			{
-				result = ((Events.UnityEventBase)value).CloneEvent();
+				result = ((Events.UnityEventBase)value).CloneEvent(map);
 				return true;
 			}
 			if (value is Array)

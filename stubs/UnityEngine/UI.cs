@@ -11,15 +11,41 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		internal List<UnityAction> persistent = new List<UnityAction>();
+		// a call the scene wires: a method of an object, by name with its argument, or a delegate
+		internal class PersistentCall
+		{
+			public Object target;
+			public string method;
+			public object[] arguments;
+			public UnityAction action;
+
+			public void Invoke()
+			{
+				if (action != null) { action(); return; }
+				if (target == null) return;
+				System.Reflection.MethodInfo m = target.GetType().GetMethod(method, System.Array.ConvertAll(arguments, a => a.GetType()));
+				m.Invoke(target, arguments);
+			}
+		}
+
+		internal List<PersistentCall> persistent = new List<PersistentCall>();
 		internal List<UnityAction> runtime = new List<UnityAction>();
 
 		public void RemoveAllListeners() { runtime.Clear(); }
 
-		internal UnityEventBase CloneEvent()
+		// a clone's calls go to the clone's own objects, as Instantiate remaps a scene's references
+		internal UnityEventBase CloneEvent(Dictionary<object, object> map)
 		{
 			UnityEventBase copy = (UnityEventBase)System.Activator.CreateInstance(GetType());
-			copy.persistent.AddRange(persistent);
+			foreach (PersistentCall call in persistent)
+			{
+				PersistentCall clone = new PersistentCall { target = call.target, method = call.method, arguments = call.arguments, action = call.action };
+				object mapped;
+				if (call.target != null && map.TryGetValue(call.target, out mapped)) clone.target = (Object)mapped;
+				if (call.action != null && call.action.Target != null && map.TryGetValue(call.action.Target, out mapped))
+					clone.action = (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), mapped, call.action.Method);
+				copy.persistent.Add(clone);
+			}
 			return copy;
 		}
 	}
@@ -29,11 +55,17 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { runtime.Add(call); }
 
 		/// <summary>A listener as a scene wires it in the inspector.</summary>
-		public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
+		public void AddPersistentListener(UnityAction call) { persistent.Add(new PersistentCall { action = call }); }
+
+		/// <summary>A listener as a scene wires it: a public method of an object, with the argument it is given.</summary>
+		public void AddPersistentListener(Object target, string method, params object[] arguments)
+		{
+			persistent.Add(new PersistentCall { target = target, method = method, arguments = arguments });
+		}
 
 		public void Invoke()
 		{
-			foreach (UnityAction call in persistent.ToArray()) call();
+			foreach (PersistentCall call in persistent.ToArray()) call.Invoke();
 			foreach (UnityAction call in runtime.ToArray()) call();
 		}
 	}
