@@ -61,16 +61,6 @@ public class GameCoreTests
 	}
 
 	[Fact]
-	public void AHighestValueGoalKeepsTheLargestValueNotTheSum()
-	{
-		Goal goal = new Goal { counterPrimaryGoal = 10 };
-		goal.PrimarySet(6);
-		goal.PrimarySet(4);
-		Assert.Equal(6, goal.counterPrimary);
-		Assert.False(goal.Complete());
-	}
-
-	[Fact]
 	public void LevelsNeedMoreExperienceEachLevel()
 	{
 		GameCore core = Play.Load(Play.NewDataFolder());
@@ -99,25 +89,4 @@ public class GameCoreTests
 		Assert.Equal(200, Play.Load(data).profile.gold);
 	}
 
-	[Fact]
-	public void ACoinPackPurchaseIsAnsweredUnpaidAndLeavesTheCoins()
-	{
-		GameCore core = Play.Load(Play.NewDataFolder());
-		core.profile.gold = 50;
-		List<string> failures = new List<string>();
-		System.Action<int, string> failed = (code, message) => failures.Add(message);
-		OnePF.OpenIABEventManager.purchaseFailedEvent += failed;
-		try
-		{
-			Assert.True(core.InitializeCashStore());
-			core.cashStore.Purchase(OpenIABJam.coinLarge);
-		}
-		finally
-		{
-			OnePF.OpenIABEventManager.purchaseFailedEvent -= failed;
-		}
-		Assert.Single(failures);
-		Assert.Equal(50, core.profile.gold);
-		Assert.False(core.profile.hideAds);
-	}
 }

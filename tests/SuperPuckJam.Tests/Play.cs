@@ -44,4 +44,17 @@ public static class Play
 		peon.Enable();
 		return peon;
 	}
+
+	// a row of the store or Level list, by its code
+	public static StoreItem Row(string code)
+	{
+		return TitleScreenController.title.storeItems.Find(item => item.code == code);
+	}
+
+	// a press of a button that has no name of its own in the scene, such as a row's
+	public static void Press(UnityEngine.UI.Button button)
+	{
+		button.onClick.Invoke();
+		Program.Wait(Program.Frame);
+	}
 }

@@ -50,6 +50,11 @@ public class RunTests
 		Assert.True(game.player.dying);
 		Assert.True(game.gameOver);
 		Assert.Equal(1, GameCore.core.statistics.hitByEnemies);
+
+		Play.Do("wait 12", "click Done", "wait 1");
+		Assert.Equal("GameOver", Engine.SceneName);
+		Assert.Equal(1, ProfileLoader.Load().gamesPlayed);
+		Assert.Equal(1, ProfileLoader.Load().statisticsTotals.gamesPlayed);
 	}
 
 	[Fact]
@@ -141,16 +146,4 @@ public class RunTests
 		Assert.False(game.paused);
 	}
 
-	[Fact]
-	public void ARunLostEndsOnTheGameOverSceneWithTheGameSaved()
-	{
-		GameController game = Play.StartRun();
-		game.player.life = 1;
-		Play.Peon(game.player.myTransform.position + new Vector3(1.6f, -0.4f, 0));
-		Play.Do("wait 12", "click Done", "wait 1");
-
-		Assert.Equal("GameOver", Engine.SceneName);
-		Assert.Equal(1, ProfileLoader.Load().gamesPlayed);
-		Assert.Equal(1, ProfileLoader.Load().statisticsTotals.gamesPlayed);
-	}
 }

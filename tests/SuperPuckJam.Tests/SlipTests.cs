@@ -28,17 +28,6 @@ public class SlipTests
 		Assert.Equal(-0.3f, events.Find(e => e.eventId == "spring").modifierPrimary);
 	}
 
-	static StoreItem Row(string code)
-	{
-		return TitleScreenController.title.storeItems.Find(item => item.code == code);
-	}
-
-	static void Press(UnityEngine.UI.Button button)
-	{
-		button.onClick.Invoke();
-		Program.Wait(Program.Frame);
-	}
-
 	[Fact]
 	public void ThePlayoffBeardRaisesLuckInARun()
 	{
@@ -46,9 +35,9 @@ public class SlipTests
 		core.profile.gold = 25000;
 		core.profile.hideTutorial = true;
 		Play.Do("click Start", "wait 0.2", "click Upgrades", "wait 0.1", "click EquipmentStore");
-		Press(Row("Equipment-PlayoffBeard").buttonBuy);
+		Play.Press(Play.Row("Equipment-PlayoffBeard").buttonBuy);
 		Play.Do("click Confirm");
-		Press(Row("Equipment-PlayoffBeard").buttonEquip);
+		Play.Press(Play.Row("Equipment-PlayoffBeard").buttonEquip);
 		Play.Do("click Back", "wait 0.1", "click Play", "click Classic", "wait 2");
 
 		Assert.Equal(0.12f, GameController.game.masterLuckPercentage, 3);
@@ -92,7 +81,7 @@ public class SlipTests
 		Ring ring = ShopWithRings(0, 1);
 		GameCore.core.profile.gold = ring.GetCost() * 0.75f;
 		float gold = GameCore.core.profile.gold;
-		Press(Row("Ring-" + ring.id).buttonUpgrade);
+		Play.Press(Play.Row("Ring-" + ring.id).buttonUpgrade);
 		Assert.Equal("NOT ENOUGH COINS", TitleScreenController.title.confirmTitleText.text);
 		Play.Do("click Confirm", "wait 0.1");
 
@@ -105,9 +94,9 @@ public class SlipTests
 	{
 		ShopWithRings(0, 2);
 		List<Ring> rings = new List<Ring>(GameCore.core.profile.rings.Values);
-		Press(Row("Ring-" + rings[0].id).buttonRename);
+		Play.Press(Play.Row("Ring-" + rings[0].id).buttonRename);
 		Play.Do("type RenameText Sparkly", "click Rename");
-		Press(Row("Ring-" + rings[1].id).buttonRename);
+		Play.Press(Play.Row("Ring-" + rings[1].id).buttonRename);
 		Play.Do("type RenameText Shiny", "click Rename");
 
 		Assert.Equal("Sparkly", rings[0].GetTitle());

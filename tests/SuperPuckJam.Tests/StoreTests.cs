@@ -15,30 +15,19 @@ public class StoreTests
 		return GameCore.core.profile;
 	}
 
-	static StoreItem Row(string code)
-	{
-		return TitleScreenController.title.storeItems.Find(item => item.code == code);
-	}
-
-	static void Press(UnityEngine.UI.Button button)
-	{
-		button.onClick.Invoke();
-		Program.Wait(Program.Frame);
-	}
-
 	[Fact]
 	public void BuyingSpendsTheCostAndOwnsTheUpgradeButTooFewCoinsChangeNothing()
 	{
 		Profile profile = Shop(1500, "UpgradeStore");
-		Press(Row("AddLife1").buttonBuy);
+		Play.Press(Play.Row("AddLife1").buttonBuy);
 		Play.Do("click Confirm");
 
 		Assert.Equal(500, profile.gold);
 		Assert.Equal(1, profile.upgrades.life);
 		Assert.Equal(1000, profile.statisticsTotals.goldSpent);
-		Assert.False(Row("AddLife1").buttonBuy.gameObject.activeSelf);
+		Assert.False(Play.Row("AddLife1").buttonBuy.gameObject.activeSelf);
 
-		Press(Row("AddLife2").buttonBuy);
+		Play.Press(Play.Row("AddLife2").buttonBuy);
 		Assert.Equal("NOT ENOUGH COINS", TitleScreenController.title.confirmTitleText.text);
 		Play.Do("click Confirm", "wait 0.1");
 		Assert.Equal("CoinShop", UnityEngine.Engine.SceneName);
@@ -50,13 +39,13 @@ public class StoreTests
 	public void EquippingASecondPuckReplacesTheFirstInThePuckSlot()
 	{
 		Profile profile = Shop(60000, "EquipmentStore");
-		Press(Row("Equipment-PuckBlade").buttonBuy);
+		Play.Press(Play.Row("Equipment-PuckBlade").buttonBuy);
 		Play.Do("click Confirm");
-		Press(Row("Equipment-PuckBlade").buttonEquip);
+		Play.Press(Play.Row("Equipment-PuckBlade").buttonEquip);
 
 		Assert.Equal("Equipment-PuckBlade", profile.equippedEquipment[(int)EquipmentSlot.Puck]);
 		Assert.False(profile.equippedEquipment.ContainsValue("Equipment-BasicPuck"));
-		Assert.True(Row("Equipment-BasicPuck").buttonEquip.gameObject.activeSelf);
+		Assert.True(Play.Row("Equipment-BasicPuck").buttonEquip.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -67,7 +56,7 @@ public class StoreTests
 		GameCore.core.profile.equippedRings.Add(ring.id, ring);
 		Play.Do("click Start", "wait 0.2", "click Upgrades", "wait 0.1", "click EquipmentStore");
 
-		Press(Row("Ring-" + ring.id).buttonSell);
+		Play.Press(Play.Row("Ring-" + ring.id).buttonSell);
 		Play.Do("click Confirm");
 
 		Profile profile = GameCore.core.profile;
@@ -144,6 +133,6 @@ public class StoreTests
 		Play.Load(Inbox(Play.NewDataFolder(), "{\"actionType\":\"eventnew\",\"objectType\":\"Event\",\"objectData\":\"" + Base64(sale) + "\",\"active\":true,\"maxExecutions\":1,\"expirationDate\":\"2099-01-01T00:00:00\"}"));
 		Play.Do("click Start", "wait 1", "click Upgrades", "wait 0.1", "click UpgradeStore");
 
-		Assert.Equal(750, Row("AddLife1").cost);
+		Assert.Equal(750, Play.Row("AddLife1").cost);
 	}
 }
