@@ -21,6 +21,7 @@ public class BossManager : MonoBehaviour
 	public float bossDistance = 2000f;
 	public float goalieDistance = 400f;
 	public float goalieChance = 0.2f;
+	public float goalieFightChance = 0.5f;
 	public float jamboniLife = 40f;
 	public float blimpLife = 60f;
 	public float goalieLife = 12f;
@@ -85,7 +86,7 @@ public class BossManager : MonoBehaviour
 		return true;
 	}
 
-	// now and then, once the run is under way, the goalie skates in
+	// now and then, once the run is under way, the goalie skates in: a dash through the enemies, or a real fight
 	public void GoalieAppear()
 	{
 		GameController game = GameController.game;
@@ -98,6 +99,10 @@ public class BossManager : MonoBehaviour
 		goalie.gold = goalieGold * (1f + goalie.level);
 		goalie.myTransform.position = goalieStart;
 		goalie.Enable();
+		if (Random.Range(0f, 1f) < goalieFightChance)
+		{
+			goalie.SetRealMode();
+		}
 	}
 
 	public void BossKilled(Boss boss)
