@@ -289,16 +289,28 @@ public class GameCore : MonoBehaviour
 		return rolled;
 	}
 
-	public Pet GenerateNewPet(float itemLevel)
+	// the level, power, looks and modifiers of a new ring or pet of this item level
+	private void Roll(FoundItem item, float itemLevel, int iconNumber)
 	{
 		List<KeyValuePair<string, float>> modifiers = RollModifiers(itemLevel);
+		item.itemLevel = itemLevel;
+		item.level = 1;
+		item.maxLevel = 1 + Mathf.Ceil(itemLevel / 4f);
+		item.iconNumber = iconNumber;
+		item.imageNumber = UnityEngine.Random.Range(0, 5);
+		item.modifierPrimaryVariable = modifiers[0].Key;
+		item.modifierPrimary = modifiers[0].Value;
+		item.modifierSecondaryVariable = modifiers[1].Key;
+		item.modifierSecondary = modifiers[1].Value;
+		item.modifierTertiaryVariable = modifiers[2].Key;
+		item.modifierTertiary = modifiers[2].Value;
+	}
+
+	public Pet GenerateNewPet(float itemLevel)
+	{
 		Pet pet = new Pet();
 		pet.id = GenerateNewPetID();
-		pet.itemLevel = itemLevel;
-		pet.level = 1;
-		pet.maxLevel = 1 + Mathf.Ceil(itemLevel / 4f);
-		pet.iconNumber = 42;
-		pet.imageNumber = UnityEngine.Random.Range(0, 5);
+		Roll(pet, itemLevel, 42);
 		pet.nameType = Pick(petTypes);
 		pet.movementType = pet.nameType == "Eagle" || pet.nameType == "Owl" ? "fl" : "wa";
 		pet.nameName = Pick(petNames);
@@ -306,12 +318,6 @@ public class GameCore : MonoBehaviour
 		pet.namePrefixSecondary = itemLevel > 8 ? Pick(secondaryPrefixes) : null;
 		pet.nameSuffix = itemLevel > 4 ? Pick(suffixes) : null;
 		pet.modifierSpecialType = Pick(petSpecials);
-		pet.modifierPrimaryVariable = modifiers[0].Key;
-		pet.modifierPrimary = modifiers[0].Value;
-		pet.modifierSecondaryVariable = modifiers[1].Key;
-		pet.modifierSecondary = modifiers[1].Value;
-		pet.modifierTertiaryVariable = modifiers[2].Key;
-		pet.modifierTertiary = modifiers[2].Value;
 		profile.pets.Add(pet.id, pet);
 		ProgressManager.SetPetLevel(itemLevel);
 		if (pet.nameType == "Rat")
@@ -323,53 +329,39 @@ public class GameCore : MonoBehaviour
 
 	public Ring GenerateNewRing(float itemLevel)
 	{
-		List<KeyValuePair<string, float>> modifiers = RollModifiers(itemLevel);
 		Ring ring = new Ring();
 		ring.id = GenerateNewRingID();
-		ring.itemLevel = itemLevel;
-		ring.level = 1;
-		ring.maxLevel = 1 + Mathf.Ceil(itemLevel / 4f);
-		ring.iconNumber = 43;
-		ring.imageNumber = UnityEngine.Random.Range(0, 5);
+		Roll(ring, itemLevel, 43);
 		ring.nameMetal = metals[Math.Min(metals.Length - 1, (int)(itemLevel / 5f))];
 		ring.nameGem = Pick(gems);
 		ring.nameType = Pick(ringTypes);
 		ring.namePrefix = Pick(prefixes);
 		ring.nameSuffix = itemLevel > 4 ? Pick(suffixes) : null;
-		ring.modifierPrimaryVariable = modifiers[0].Key;
-		ring.modifierPrimary = modifiers[0].Value;
-		ring.modifierSecondaryVariable = modifiers[1].Key;
-		ring.modifierSecondary = modifiers[1].Value;
-		ring.modifierTertiaryVariable = modifiers[2].Key;
-		ring.modifierTertiary = modifiers[2].Value;
 		profile.rings.Add(ring.id, ring);
 		ProgressManager.SetRingLevel(itemLevel);
 		return ring;
 	}
 
 	// a level up to its maximum, each raising its modifiers by a tenth
+	private static void Upgrade(FoundItem item)
+	{
+		if (item.level < item.maxLevel)
+		{
+			item.level++;
+			item.modifierPrimary *= 1.1f;
+			item.modifierSecondary *= 1.1f;
+			item.modifierTertiary *= 1.1f;
+		}
+	}
+
 	public void UpgradeRing(int id)
 	{
-		Ring ring = profile.rings[id];
-		if (ring.level < ring.maxLevel)
-		{
-			ring.level++;
-			ring.modifierPrimary *= 1.1f;
-			ring.modifierSecondary *= 1.1f;
-			ring.modifierTertiary *= 1.1f;
-		}
+		Upgrade(profile.rings[id]);
 	}
 
 	public void UpgradePet(int id)
 	{
-		Pet pet = profile.pets[id];
-		if (pet.level < pet.maxLevel)
-		{
-			pet.level++;
-			pet.modifierPrimary *= 1.1f;
-			pet.modifierSecondary *= 1.1f;
-			pet.modifierTertiary *= 1.1f;
-		}
+		Upgrade(profile.pets[id]);
 	}
 
 	public void AddEquipment(string code, int imageNumber, string variable1, float modifier1, EquipmentSlot slot)

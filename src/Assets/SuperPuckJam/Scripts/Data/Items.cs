@@ -3,8 +3,9 @@ using System.Text;
 
 namespace SuperPuckJamData
 {
+	// What rings and pets have in common: found in cases, levelled up to their maximum, sold and renamed
 	[Serializable]
-	public class Ring
+	public class FoundItem
 	{
 		public int id;
 		public int iconNumber;
@@ -19,11 +20,26 @@ namespace SuperPuckJamData
 		public string modifierSecondaryVariable;
 		public string modifierTertiaryVariable;
 		public string nameCustom;
-		public string nameGem;
-		public string nameMetal;
 		public string namePrefix;
 		public string nameSuffix;
 		public string nameType;
+
+		public float GetCost()
+		{
+			return Modifiers.Cost(itemLevel, level);
+		}
+
+		protected string DescribeModifiers()
+		{
+			return Modifiers.Describe(level, itemLevel, modifierPrimaryVariable, modifierPrimary, modifierSecondaryVariable, modifierSecondary, modifierTertiaryVariable, modifierTertiary);
+		}
+	}
+
+	[Serializable]
+	public class Ring : FoundItem
+	{
+		public string nameGem;
+		public string nameMetal;
 
 		public string GetTitle()
 		{
@@ -36,39 +52,18 @@ namespace SuperPuckJamData
 
 		public string GetDescription()
 		{
-			return Modifiers.Describe(level, itemLevel, modifierPrimaryVariable, modifierPrimary, modifierSecondaryVariable, modifierSecondary, modifierTertiaryVariable, modifierTertiary);
-		}
-
-		public float GetCost()
-		{
-			return Modifiers.Cost(itemLevel, level);
+			return DescribeModifiers();
 		}
 	}
 
 	[Serializable]
-	public class Pet
+	public class Pet : FoundItem
 	{
-		public int id;
-		public int iconNumber;
-		public int imageNumber;
-		public float level;
-		public float itemLevel;
-		public float maxLevel;
-		public float modifierPrimary;
-		public float modifierSecondary;
-		public float modifierTertiary;
-		public string modifierPrimaryVariable;
-		public string modifierSecondaryVariable;
-		public string modifierTertiaryVariable;
 		public string modifierSpecialType;
 		public string modifierSpecialValue;
 		public string movementType;
-		public string nameCustom;
 		public string nameName;
-		public string namePrefix;
 		public string namePrefixSecondary;
-		public string nameSuffix;
-		public string nameType;
 
 		public string GetTitle()
 		{
@@ -81,17 +76,12 @@ namespace SuperPuckJamData
 
 		public string GetDescription()
 		{
-			string description = Modifiers.Describe(level, itemLevel, modifierPrimaryVariable, modifierPrimary, modifierSecondaryVariable, modifierSecondary, modifierTertiaryVariable, modifierTertiary);
+			string description = DescribeModifiers();
 			if (!string.IsNullOrEmpty(modifierSpecialType))
 			{
 				description += "\nAbility: " + Modifiers.Words(modifierSpecialType.Replace("special", ""));
 			}
 			return description;
-		}
-
-		public float GetCost()
-		{
-			return Modifiers.Cost(itemLevel, level);
 		}
 	}
 
