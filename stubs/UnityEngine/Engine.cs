@@ -20,7 +20,7 @@ namespace UnityEngine
 		static List<PendingCall> invokes = new List<PendingCall>();
 		internal static List<PendingCall> animationEvents = new List<PendingCall>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static Dictionary<Tuple<Type, string, int>, MethodInfo> methodCache = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 		static string pendingScene;
 		static bool loading;
 		static string dataFolder = "data";
@@ -234,7 +234,7 @@ namespace UnityEngine
 
 		static MethodInfo FindMethod(Type type, string name, int parameters)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters;
+			Tuple<Type, string, int> key = Tuple.Create(type, name, parameters);
 			MethodInfo found;
 			if (methodCache.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
@@ -456,12 +456,12 @@ namespace UnityEngine
 					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object value;
-					if (Convert(f.GetValue(source), f.FieldType, engine, map, out value)) f.SetValue(target, value);
+					if (Convert(f.GetValue(source), engine, map, out value)) f.SetValue(target, value);
 				}
 			}
 		}
 
-		static bool Convert(object value, Type type, bool engine, Dictionary<object, object> map, out object result)
+		static bool Convert(object value, bool engine, Dictionary<object, object> map, out object result)
 		{
 			result = value;
 			if (value == null || value is string || value.GetType().IsValueType) return true;
@@ -483,7 +483,7 @@ namespace UnityEngine
 				for (int i = 0; i < array.Length; i++)
 				{
 					object element;
-					if (Convert(array.GetValue(i), copy.GetType().GetElementType(), engine, map, out element)) copy.SetValue(element, i);
+					if (Convert(array.GetValue(i), engine, map, out element)) copy.SetValue(element, i);
 				}
 				result = copy;
 				return true;
@@ -494,7 +494,7 @@ namespace UnityEngine
 				foreach (object item in list)
 				{
 					object element;
-					Convert(item, null, engine, map, out element);
+					Convert(item, engine, map, out element);
 					copy.Add(element);
 				}
 				result = copy;

@@ -34,12 +34,12 @@ namespace UnityEngine
 					Rigidbody2D body = c as Rigidbody2D;
 					if (body != null) body.Integrate(dt);
 					Collider2D col = c as Collider2D;
-					if (col != null && col.enabled) colliders.Add(col);
+					if (col != null && col.enabled) { col.body = col.attachedRigidbody; colliders.Add(col); }
 				}
 			}
 			foreach (Collider2D col in colliders)
 			{
-				Rigidbody2D body = col.attachedRigidbody;
+				Rigidbody2D body = col.body;
 				if (body != null && !col.isTrigger && !body.isKinematic && body.velocity.y <= 0) Land(body, col, colliders);
 			}
 			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
@@ -63,8 +63,8 @@ namespace UnityEngine
 		static bool Interacts(Collider2D a, Collider2D b)
 		{
 			if (a.gameObject == b.gameObject) return false;
-			if (a.attachedRigidbody == null && b.attachedRigidbody == null) return false;
-			if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) return false;
+			if (a.body == null && b.body == null) return false;
+			if (a.body != null && a.body == b.body) return false;
 			return !ignored.Contains(Key(a.gameObject.layer, b.gameObject.layer));
 		}
 
@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			if (self.destroyed || other.destroyed || !self.gameObject.activeInHierarchy) return;
 			Engine.SendMessage(self.gameObject, "OnTriggerEnter2D", other);
-			Rigidbody2D body = self.attachedRigidbody;
+			Rigidbody2D body = self.body;
 			if (body != null && body.gameObject != self.gameObject) Engine.SendMessage(body.gameObject, "OnTriggerEnter2D", other);
 		}
 
@@ -81,7 +81,7 @@ namespace UnityEngine
 		{
 			foreach (Collider2D ground in colliders)
 			{
-				if (ground.isTrigger || ground.attachedRigidbody != null || !Interacts(col, ground) || !col.Overlaps(ground)) continue;
+				if (ground.isTrigger || ground.body != null || !Interacts(col, ground) || !col.Overlaps(ground)) continue;
 				float top = ground.Max().y, bottom = col.Min().y, depth = top - bottom;
 				if (depth < 0 || col.Center().y < top) continue;
 				body.transform.position = body.transform.position + new Vector3(0, depth, 0);
@@ -142,6 +142,9 @@ namespace UnityEngine
 	{
 		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
+
+		// the body it moves with, found once at the start of each physics step
+		[NonSerialized] internal Rigidbody2D body;
 
 		internal Rigidbody2D attachedRigidbody
 		{

@@ -20,23 +20,22 @@ namespace UnityEngine
 		internal virtual Vector2 Size() { return new Vector2(1, 1); }
 
 		// seen while enabled, active and inside the view of the main camera
-		public bool isVisible
+		public bool isVisible { get { return VisibleFrom(Camera.Main()); } }
+
+		bool VisibleFrom(Camera camera)
 		{
-			get
-			{
-				if (!enabled || !gameObject.activeInHierarchy) return false;
-				Camera camera = Camera.Main();
-				if (camera == null) return false;
-				Vector3 s = transform.lossyScale, p = transform.position, c = camera.transform.position;
-				Vector2 size = Size();
-				float halfW = Math.Abs(size.x * s.x) / 2, halfH = Math.Abs(size.y * s.y) / 2;
-				float viewH = camera.orthographicSize, viewW = viewH * Screen.width / Screen.height;
-				return Math.Abs(p.x - c.x) <= halfW + viewW && Math.Abs(p.y - c.y) <= halfH + viewH;
-			}
+			if (camera == null || !enabled || !gameObject.activeInHierarchy) return false;
+			Vector3 s = transform.lossyScale, p = transform.position, c = camera.transform.position;
+			Vector2 size = Size();
+			float halfW = Math.Abs(size.x * s.x) / 2, halfH = Math.Abs(size.y * s.y) / 2;
+			float viewH = camera.orthographicSize, viewW = viewH * Screen.width / Screen.height;
+			return Math.Abs(p.x - c.x) <= halfW + viewW && Math.Abs(p.y - c.y) <= halfH + viewH;
 		}
 
+		// once a frame: the renderers that left the view are told so
 		internal static void UpdateVisibility()
 		{
+			Camera camera = Camera.Main();
 			foreach (GameObject go in Engine.objects.ToArray())
 			{
 				if (go.destroyed) continue;
@@ -44,7 +43,7 @@ namespace UnityEngine
 				{
 					Renderer r = c as Renderer;
 					if (r == null || r.destroyed) continue;
-					bool visible = r.isVisible;
+					bool visible = r.VisibleFrom(camera);
 					if (r.lastVisible && !visible && go.activeInHierarchy) Engine.SendMessage(go, "OnBecameInvisible");
 					r.lastVisible = visible;
 				}
