@@ -114,12 +114,41 @@ public class RunTests
 		Assert.Equal(GameMode.Choice, game.gameMode);
 		game.choiceMode = 1;
 
+		int life = game.player.life;
 		Play.Do("click UpArrow");
 
 		Assert.False(game.choiceText.activeSelf);
 		Assert.False(game.downArrow.activeSelf);
 		GameObject wall = System.Array.Find(System.Linq.Enumerable.ToArray(Engine.Objects), o => o.name == "Glass(Clone)" || o.name == "Tires(Clone)");
 		Assert.Equal("Untagged", wall.tag);
+		PassesThePlayer(wall);
+		Assert.Equal(0, GameCore.core.statistics.hitByTires + GameCore.core.statistics.hitByGlass);
+		Assert.Equal(life, game.player.life);
+	}
+
+	// steps the run until the thing has gone by the player or is gone
+	static void PassesThePlayer(GameObject thing)
+	{
+		for (int i = 0; i < 100 && thing != null && thing.transform.position.x > GameScene.PlayerPosition.x - 3; i++)
+		{
+			Program.Wait(0.1f);
+		}
+	}
+
+	[Fact]
+	public void OneEnemyWalkingThroughOrOneMissedWallCostsOneHit()
+	{
+		GameController game = Play.StartRun();
+		PlayerController player = game.player;
+		player.life = 10;
+		PeonController peon = Play.Peon(player.myTransform.position + new Vector3(1.6f, -0.4f, 0));
+		PassesThePlayer(peon.gameObject);
+		Assert.Equal(1, GameCore.core.statistics.hitByEnemies);
+		Assert.Equal(9, player.life);
+
+		PassesThePlayer(Object.Instantiate(game.tires, game.offscreen, Quaternion.identity) as GameObject);
+		Assert.Equal(1, GameCore.core.statistics.hitByTires);
+		Assert.Equal(8, player.life);
 	}
 
 	[Fact]

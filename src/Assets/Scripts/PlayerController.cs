@@ -31,7 +31,8 @@ public class PlayerController : MonoBehaviour
 	public float ShieldMode;
 	public int uberCount;
 
-	private HashSet<Object> struck = new HashSet<Object>();
+	// who has already hit: one attack of an enemy, one projectile or wall, costs one hit while it touches the player
+	private HashSet<Component> struck = new HashSet<Component>();
 	private HashSet<EnemyController> inReach = new HashSet<EnemyController>();
 
 	void Awake()
@@ -86,7 +87,7 @@ public class PlayerController : MonoBehaviour
 	void Update()
 	{
 		GameController game = GameController.game;
-		struck.Clear();
+		struck.RemoveWhere(hit => !Touches(hit));
 		if (swing < 1)
 		{
 			swing = Mathf.Min(1, swing + game.masterStickRechargeRate * Time.deltaTime);
@@ -130,6 +131,25 @@ public class PlayerController : MonoBehaviour
 		GameController.game.HitEnemy(enemy, enemy.myTransform.position, GameController.game.masterStickAutoDamage, true);
 	}
 
+	private bool Touches(Component hit)
+	{
+		if (hit == null)
+		{
+			return false;
+		}
+		foreach (Collider2D theirs in hit.GetComponentsInChildren<Collider2D>())
+		{
+			foreach (Collider2D mine in GetComponentsInChildren<Collider2D>())
+			{
+				if (mine.IsTouching(theirs))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
 	private static T FindInParents<T>(Transform t) where T : Component
 	{
 		for (; t != null; t = t.parent)
@@ -164,7 +184,8 @@ public class PlayerController : MonoBehaviour
 
 	private void HitByProjectile(Projectile projectile)
 	{
-		if (projectile.disabled || projectile.dying || !struck.Add(projectile))
+		// the wall of a right choice is put on layer 9 to pass by
+		if (projectile.disabled || projectile.dying || projectile.gameObject.layer == 9 || !struck.Add(projectile))
 		{
 			return;
 		}
