@@ -144,17 +144,26 @@ namespace SuperPuckJam.Host
 			return go;
 		}
 
+		// a small blimp is itself the projectile and carries its item, which its one hit lets fall (HitBlimp); a light's
+		// projectile hangs from its mover and holds the lamp, "Fixture": a first hit puts it out and drops it (HitLight),
+		// and it smashes on the ice (HitLightGround)
 		static GameObject Flyer(string name, string type, float life, float score, float gold, float speed)
 		{
-			GameObject go = Engine.Prefab(name);
+			bool blimp = type == "Bli";
+			GameObject go = Projectile(blimp ? name : name + "Body", type, life, score, gold, 0.9f, blimp, 0);
+			go.GetComponent<Rigidbody2D>().isKinematic = true;
+			if (!blimp)
+			{
+				Host.Build.SpriteRenderer(Host.Build.Obj("Fixture", go.transform), "Fixture");
+				GameObject part = go;
+				go = Engine.Prefab(name);
+				part.transform.SetParent(go.transform, false);
+			}
 			LightMover mover = go.AddComponent<LightMover>();
 			mover.myTransform = go.transform;
-			mover.myRenderer = Host.Build.SpriteRenderer(go, name, 1.5f, 0.8f);
+			mover.myRenderer = blimp ? go.GetComponent<SpriteRenderer>() : Host.Build.SpriteRenderer(go, name, 1.5f, 0.8f);
 			mover.movementScale = speed;
-			mover.blimp = type == "Bli";
-			GameObject part = Projectile(name + "Body", type, life, score, gold, 0.9f, true, 0);
-			part.GetComponent<Rigidbody2D>().isKinematic = true;
-			part.transform.SetParent(go.transform, false);
+			mover.blimp = blimp;
 			return go;
 		}
 
@@ -179,20 +188,18 @@ namespace SuperPuckJam.Host
 			game.tires = Projectile("Tires", "Tir", 3, 150, 0, 1.2f, true);
 			game.glass = Projectile("Glass", "Gla", 1, 100, 0, 1.2f, true);
 			game.tShirt = Projectile("TShirt", "TSh", 1, 50, 0, 0.5f, false, 0.3f);
+			// light: ThrowTShirt's impulses of about 0.1 carry it to the player
+			game.tShirt.GetComponent<Rigidbody2D>().mass = 0.03f;
 			game.tShirt.AddComponent<Animator>();
 			game.goalieStick = new GameObject[5];
 			for (int i = 0; i < 5; i++)
 			{
 				game.goalieStick[i] = Projectile("GoalieStick" + i, "Sti", 1 + i, 50, 0, 0.8f);
 			}
-			game.blimp = Flyer("Blimp", "Bli", 2, 300, 25, 1.2f);
-			game.blimpFast = Flyer("BlimpFast", "Bli", 2, 400, 35, 2.4f);
-			game.lightFixture = Flyer("Light", "Lig", 1, 150, 5, 1f);
-			game.lightFixtureZap = Flyer("LightZap", "LigZ", 1, 200, 10, 1f);
-			foreach (GameObject light in new[] { game.lightFixture, game.lightFixtureZap })
-			{
-				light.transform.GetChild(0).gameObject.name = "Fixture";
-			}
+			game.blimp = Flyer("Blimp", "Bli", 1, 300, 25, 1.2f);
+			game.blimpFast = Flyer("BlimpFast", "Bli", 1, 400, 35, 2.4f);
+			game.lightFixture = Flyer("Light", "Lig", 2, 150, 5, 1f);
+			game.lightFixtureZap = Flyer("LightZap", "LigZ", 2, 200, 10, 1f);
 			game.bottlePiece = Visual("BottlePiece", 2);
 			game.cratePiece = Visual("CratePiece", 2);
 			game.kegPiece = Visual("KegPiece", 2);
@@ -662,7 +669,8 @@ namespace SuperPuckJam.Host
 			blimp.rigidBody2D = Host.Build.Body(go, true, 0);
 			Host.Build.SpriteRenderer(go, "BlimpBoss", 4, 2);
 			blimp.hitCollider = Host.Build.Box(go, 3.8f, 1.8f, true);
-			blimp.shieldCollider = Host.Build.Box(go, 4.2f, 2.2f, true);
+			// the shield covers the front, where the blade is: pucks that reach the rest of the blimp hurt it
+			blimp.shieldCollider = Host.Build.Box(go, 0.8f, 0.8f, true, -2, 0);
 			blimp.audioSource = go.AddComponent<AudioSource>();
 			blimp.gunner = Part("Gunner", go.transform, new Vector3(0, -1.2f, 0), true);
 			blimp.blade = Part("Blade", go.transform, new Vector3(-2, 0, 0), true);

@@ -290,7 +290,15 @@ namespace UnityEngine
 			bool more;
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e) { LogException(e); more = false; }
-			if (!more) { co.done = true; coroutines.Remove(co); return; }
+			if (!more)
+			{
+				co.done = true;
+				coroutines.Remove(co);
+				// as in Unity, a coroutine that waits on this one goes on in the same frame
+				foreach (Coroutine waiter in coroutines.ToArray())
+					if (waiter.waitingFor == co && !waiter.stopped && !waiter.done) Advance(waiter);
+				return;
+			}
 			co.waitingFor = co.routine.Current;
 			co.yieldFrame = frame;
 			WaitForSeconds wait = co.waitingFor as WaitForSeconds;

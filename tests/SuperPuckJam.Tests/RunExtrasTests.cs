@@ -86,6 +86,7 @@ public class RunExtrasTests
 		Assert.Equal(1, GameCore.core.profile.statisticsTotals.goalsDismissed);
 		Assert.NotSame(rotating, goals[2]);
 		Assert.Equal(3, goals.Count);
+		Assert.True(game.panelGoals.goalButtons[2].gameObject.activeInHierarchy);
 	}
 
 	// steps the game until the condition holds, for a few seconds at most

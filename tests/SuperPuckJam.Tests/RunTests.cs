@@ -77,6 +77,88 @@ public class RunTests
 		Assert.True(GameCore.core.statistics.goldCollected >= gold + BossManager.bossManager.jamboniGold * game.masterGoldModifierBosses);
 	}
 
+	// a drag that throws a puck at a point, flying 0.8 s (the throw's force, the puck's gravity, 72 pixels a unit)
+	static void ThrowAt(Vector3 target)
+	{
+		float time = 0.8f, vx = (target.x + 6.35f) / time, vy = (target.y + 3.85f + 0.5f * 9.81f * time * time) / time;
+		Program.Drag(450, 360, 450 - vx / 3.52f * 72, 360 - vy / 3.84f * 72, 0.1f);
+	}
+
+	[Fact]
+	public void PucksPastTheBlimpsShieldTakeItAndThenBringItDown()
+	{
+		GameController game = Play.StartRun();
+		game.player.life = 100;
+		BossManager bosses = BossManager.bossManager;
+		game.distance = bosses.firstBossDistance;
+		bosses.BossCheck();
+		JamboniController jamboni = bosses.currentBossObject.GetComponent<JamboniController>();
+		Program.Wait(0.5f);
+		jamboni.Hit(jamboni.life);
+		Program.Wait(5f);
+		game.distance += bosses.bossDistance;
+		Assert.True(bosses.BossCheck());
+		BlimpController blimp = bosses.currentBossObject.GetComponent<BlimpController>();
+		for (int i = 0; i < 100 && blimp.subMode != 2; i++)
+		{
+			Program.Wait(0.1f);
+		}
+		blimp.life = 3;
+
+		for (int i = 0; i < 60 && !blimp.dying; i++)
+		{
+			ThrowAt(blimp.myTransform.position);
+			Program.Wait(0.4f);
+		}
+		Program.Wait(8f);
+
+		Assert.False(blimp.hasShield);
+		Assert.Equal(1, GameCore.core.statistics.blimpBossesKilled);
+		Assert.Equal(Boss.None, bosses.currentBoss);
+	}
+
+	[Fact]
+	public void AGrenadeBringsDownALightAndASmallBlimpWithItsItem()
+	{
+		GameController game = Play.StartRun();
+		game.InstantiateLight();
+		game.InstantiateBlimp();
+		Item item = Object.FindObjectOfType<Item>();
+		Program.Wait(1f);
+
+		game.GrenadeItem();
+		Program.Wait(0.5f);
+
+		Assert.Equal(1, GameCore.core.statistics.lightsDestroyed);
+		Assert.Equal(1, GameCore.core.statistics.blimpsDestroyed);
+		Assert.Null(item.transform.parent);
+		Assert.False(item.rigidBody2D.isKinematic);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void AGoalieThatGotPastIsGoneAndAnotherComes()
+	{
+		GameController game = Play.StartRun();
+		BossManager bosses = BossManager.bossManager;
+		bosses.goalieChance = 1;
+		bosses.goalieFightChance = 0;
+		game.distance = bosses.goalieDistance;
+		bosses.GoalieAppear();
+		GoalieController goalie = bosses.goalie;
+		Assert.True(goalie.gameObject.activeSelf);
+		for (int i = 0; i < 100 && goalie.myTransform.position.x > -12; i++)
+		{
+			Program.Wait(0.1f);
+		}
+
+		bosses.GoalieAppear();
+
+		Assert.True(goalie.gameObject.activeSelf);
+		Assert.Equal(bosses.goalieStart, goalie.myTransform.position);
+		Assert.Equal(1, goalie.level);
+	}
+
 	[Fact]
 	public void ADragBackFromTheLeftZoneThrowsAMovingPuck()
 	{

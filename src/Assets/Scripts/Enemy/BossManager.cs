@@ -90,6 +90,11 @@ public class BossManager : MonoBehaviour
 	public void GoalieAppear()
 	{
 		GameController game = GameController.game;
+		// a goalie that got past the player and off the screen has gone, as a peon that walks past
+		if (goalie.gameObject.activeInHierarchy && !goalie.dying && goalie.myTransform.position.x < game.player.myTransform.position.x && !goalie.rendBody.isVisible)
+		{
+			goalie.Deactivate();
+		}
 		if (currentBoss != Boss.None || goalie.gameObject.activeInHierarchy || game.distance < goalieDistance || Random.Range(0f, 1f) >= goalieChance)
 		{
 			return;
