@@ -32,6 +32,7 @@ namespace SuperPuckJam.Host
 					break;
 				}
 			}
+			Engine.Quit();
 			return 0;
 		}
 
@@ -72,7 +73,7 @@ namespace SuperPuckJam.Host
 			{
 				switch (words[0])
 				{
-					case "quit": return false;
+					case "quit": Engine.Quit(); return false;
 					case "show": Show(); break;
 					case "wait": Wait(Number(words[1])); break;
 					case "click": Click(string.Join(" ", words, 1, words.Length - 1)); break;

@@ -1419,6 +1419,7 @@ public class GameController : MonoBehaviour {
 	public void QuitGame() {
 		game.googleAnalytics.LogEvent("Function", "Use", "Quit", 1);
 		Time.timeScale = 1;
+		SetMusicVolume(1);
 		GameOver(true);
 	}
 
@@ -1509,6 +1510,7 @@ public class GameController : MonoBehaviour {
 		canvasConfirm.SetActive(false);
 		DisplayController.display.FadeInForeground();
 		DisplayController.display.ShowTotalGold(true);
+		ResetCombo();
 		gameOver = true;
 		ProgressManager.AddTotalGames (1);
 		ProcessStatistics();

@@ -133,6 +133,14 @@ namespace UnityEngine
 			pendingScene = name;
 		}
 
+		/// <summary>The application ends: every running script hears OnApplicationQuit, once, as in Unity.</summary>
+		public static void Quit()
+		{
+			if (QuitRequested) return;
+			QuitRequested = true;
+			Broadcast("OnApplicationQuit");
+		}
+
 		/// <summary>One frame of the engine: fixed steps with physics, Start, Update, Invoke, coroutines,
 		/// animation events, visibility, OnGUI, end of frame, then deferred destroys and scene loads.</summary>
 		public static void Step(float dt)
@@ -590,8 +598,8 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			Engine.QuitRequested = true;
 			Engine.Print("Application.Quit");
+			Engine.Quit();
 		}
 	}
 

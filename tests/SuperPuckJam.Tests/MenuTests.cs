@@ -30,6 +30,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AProfileResetShowsItsGoldAtOnce()
+	{
+		Play.Load(Play.NewDataFolder()).profile.gold = 5000;
+		Play.Do("click Start", "wait 0.2", "click Settings");
+		for (int i = 0; i < 12; i++)
+		{
+			Play.Do("click ResetProfile");
+		}
+
+		Assert.Equal(0, ProfileLoader.Load().gold);
+		Assert.Equal("0", TitleScreenController.title.textGold.text);
+	}
+
+	[Fact]
 	public void SavedSettingsComeBackWithTheProfile()
 	{
 		string data = Play.NewDataFolder();

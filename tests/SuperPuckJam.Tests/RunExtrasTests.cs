@@ -35,6 +35,27 @@ public class RunExtrasTests
 		Assert.Equal(1, profile.statisticsTotals.equipmentFound + GameCore.core.statistics.equipmentFound);
 	}
 
+	[Fact]
+	public void QuittingAPausedRunPaysItsOpenComboKeepsItsPetLevelAndGivesBackTheVolume()
+	{
+		GameController game = Play.StartRun();
+		GameCore core = GameCore.core;
+		core.profile.settings.soundVolume = 0.9f;
+		for (int i = 0; i < 9; i++)
+		{
+			game.ApplyCombo();
+		}
+		ProgressManager.SetPetLevel(5);
+
+		Play.Do("click Pause", "click Quit", "click QuitRun", "wait 15");
+		Assert.Equal(0.9f, core.soundSource.volume, 3);
+		Assert.True(game.gold > 0);
+		Assert.Equal(game.gold, core.profile.gold);
+
+		Play.Do("click Done", "wait 1");
+		Assert.Equal(5, core.profile.statisticsBest.petLevelFound);
+	}
+
 	static GameController RunWithGoals(float gold)
 	{
 		GameCore core = Play.Load(Play.NewDataFolder());

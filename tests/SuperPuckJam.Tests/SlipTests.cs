@@ -101,6 +101,8 @@ public class SlipTests
 
 		Assert.Equal("Sparkly", rings[0].GetTitle());
 		Assert.Equal("Shiny", rings[1].GetTitle());
+		Play.Do("quit");
+		Assert.Equal("Shiny", ProfileLoader.Load().rings[rings[1].id].GetTitle());
 	}
 
 	[Fact]

@@ -56,7 +56,8 @@ public class StoreTests
 		GameCore.core.profile.equippedRings.Add(ring.id, ring);
 		Play.Do("click Start", "wait 0.2", "click Upgrades", "wait 0.1", "click EquipmentStore");
 
-		Play.Press(Play.Row("Ring-" + ring.id).buttonSell);
+		StoreItem row = Play.Row("Ring-" + ring.id);
+		Play.Press(row.buttonSell);
 		Play.Do("click Confirm");
 
 		Profile profile = GameCore.core.profile;
@@ -64,6 +65,7 @@ public class StoreTests
 		Assert.False(profile.rings.ContainsKey(ring.id));
 		Assert.False(profile.equippedRings.ContainsKey(ring.id));
 		Assert.Equal(1, profile.statisticsTotals.equipmentSold);
+		Assert.False(row.gameObject.activeSelf);
 	}
 
 	[Fact]

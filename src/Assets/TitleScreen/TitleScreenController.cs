@@ -3305,6 +3305,7 @@ public class TitleScreenController : MonoBehaviour
         if (s.blimpsDestroyed < GameCore.core.statistics.blimpsDestroyed) { s.blimpsDestroyed = GameCore.core.statistics.blimpsDestroyed; }
         if (s.superEnemiesKilled < GameCore.core.statistics.superEnemiesKilled) { s.superEnemiesKilled = GameCore.core.statistics.superEnemiesKilled; }
         if (s.ringLevelFound < GameCore.core.statistics.ringLevelFound) { s.ringLevelFound = GameCore.core.statistics.ringLevelFound; }
+        if (s.petLevelFound < GameCore.core.statistics.petLevelFound) { s.petLevelFound = GameCore.core.statistics.petLevelFound; }
         if (s.poisonCollected < GameCore.core.statistics.poisonCollected) { s.poisonCollected = GameCore.core.statistics.poisonCollected; }
     }
 

@@ -101,6 +101,12 @@ public class StoreItem : MonoBehaviour
 	private void RefreshButtons()
 	{
 		bool purchased = isPurchased(itemID);
+		// a ring or pet that was sold has left the store
+		if (IsRingOrPet && !purchased)
+		{
+			gameObject.SetActive(false);
+			return;
+		}
 		bool equipped = isEquipment && isEquipped != null && isEquipped(itemID);
 		bool isLevel = code.StartsWith("Level-");
 		bool canUpgrade = false;

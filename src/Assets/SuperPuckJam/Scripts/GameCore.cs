@@ -210,6 +210,13 @@ public class GameCore : MonoBehaviour
 	{
 		profile = new Profile();
 		SaveProfile();
+		CoinsChanged.Invoke();
+	}
+
+	// as a Unity app does on quitting: what was left for a later save is kept
+	void OnApplicationQuit()
+	{
+		SaveProfile();
 	}
 
 	public DateTime GetTime()
