@@ -137,9 +137,10 @@ public class PlayerController : MonoBehaviour
 		{
 			return false;
 		}
+		Collider2D[] colliders = GetComponentsInChildren<Collider2D>();
 		foreach (Collider2D theirs in hit.GetComponentsInChildren<Collider2D>())
 		{
-			foreach (Collider2D mine in GetComponentsInChildren<Collider2D>())
+			foreach (Collider2D mine in colliders)
 			{
 				if (mine.IsTouching(theirs))
 				{
