@@ -36,6 +36,16 @@ public static class Play
 		return GameController.game;
 	}
 
+	// steps the game until the condition holds, for a few seconds at most
+	public static void WaitFor(System.Func<bool> condition, float seconds = 15)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.1f)
+		{
+			Program.Wait(0.1f);
+		}
+		Xunit.Assert.True(condition());
+	}
+
 	// a peon of the first pool, walking in at a place of the test's choosing
 	public static PeonController Peon(Vector3 position)
 	{

@@ -110,16 +110,6 @@ public class RunExtrasTests
 		Assert.True(game.panelGoals.goalButtons[2].gameObject.activeInHierarchy);
 	}
 
-	// steps the game until the condition holds, for a few seconds at most
-	static void WaitFor(System.Func<bool> condition, float seconds = 15)
-	{
-		for (float t = 0; t < seconds && !condition(); t += 0.1f)
-		{
-			Program.Wait(0.1f);
-		}
-		Assert.True(condition());
-	}
-
 	static bool Says(string start)
 	{
 		Tutorial tutorial = Object.FindObjectOfType<Tutorial>();
@@ -131,25 +121,25 @@ public class RunExtrasTests
 	{
 		GameController game = Play.StartRun(0, false);
 		Assert.Equal(GameMode.Tutorial, game.gameMode);
-		WaitFor(() => Says("Pull back"));
+		Play.WaitFor(() => Says("Pull back"));
 		Program.Drag(200, 300, 60, 250, 0.1f);
-		WaitFor(() => Says("Hit enemies with pucks"));
+		Play.WaitFor(() => Says("Hit enemies with pucks"));
 		for (int i = 0; i < 80 && GameCore.core.statistics.enemiesKilled == 0; i++)
 		{
 			Program.Drag(200, 300, 60, 250, 0.1f);
 			Program.Wait(0.4f);
 		}
-		WaitFor(() => Says("Hit enemies and build rage") && game.specialButtons[0].button.interactable);
+		Play.WaitFor(() => Says("Hit enemies and build rage") && game.specialButtons[0].button.interactable);
 		Play.Do("key Alpha4");
-		WaitFor(() => Says("When the stick meter is full") && game.player.swing >= 1);
+		Play.WaitFor(() => Says("When the stick meter is full") && game.player.swing >= 1);
 		Play.Do("touch 200 300");
-		WaitFor(() => Says("Charge your shot"));
+		Play.WaitFor(() => Says("Charge your shot"));
 		Program.Drag(200, 300, 60, 250, 3f);
-		WaitFor(() => Says("Swipe active arrows"));
+		Play.WaitFor(() => Says("Swipe active arrows"));
 		Play.Do("click UpArrow");
 
-		WaitFor(() => GameCore.core.profile.hideTutorial);
+		Play.WaitFor(() => GameCore.core.profile.hideTutorial);
 		Assert.True(ProfileLoader.Load().hideTutorial);
-		WaitFor(() => game.gameMode == GameMode.Normal);
+		Play.WaitFor(() => game.gameMode == GameMode.Normal);
 	}
 }

@@ -99,10 +99,7 @@ public class RunTests
 		game.distance += bosses.bossDistance;
 		Assert.True(bosses.BossCheck());
 		BlimpController blimp = bosses.currentBossObject.GetComponent<BlimpController>();
-		for (int i = 0; i < 100 && blimp.subMode != 2; i++)
-		{
-			Program.Wait(0.1f);
-		}
+		Play.WaitFor(() => blimp.subMode == 2);
 		blimp.life = 3;
 
 		for (int i = 0; i < 60 && !blimp.dying; i++)
@@ -147,10 +144,7 @@ public class RunTests
 		bosses.GoalieAppear();
 		GoalieController goalie = bosses.goalie;
 		Assert.True(goalie.gameObject.activeSelf);
-		for (int i = 0; i < 100 && goalie.myTransform.position.x > -12; i++)
-		{
-			Program.Wait(0.1f);
-		}
+		Play.WaitFor(() => goalie.myTransform.position.x < -12);
 
 		bosses.GoalieAppear();
 
@@ -211,10 +205,7 @@ public class RunTests
 	// steps the run until the thing has gone by the player or is gone
 	static void PassesThePlayer(GameObject thing)
 	{
-		for (int i = 0; i < 100 && thing != null && thing.transform.position.x > GameScene.PlayerPosition.x - 3; i++)
-		{
-			Program.Wait(0.1f);
-		}
+		Play.WaitFor(() => thing == null || thing.transform.position.x < GameScene.PlayerPosition.x - 3);
 	}
 
 	[Fact]
