@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using SuperPuckJam.Host;
@@ -113,6 +114,24 @@ public class StoreTests
 		Play.Load(data);
 		Play.Do("click Start", "wait 1");
 		Assert.Equal(150, GameCore.core.profile.gold);
+		Assert.Empty(GameCore.core.profile.activeMessages);
+	}
+
+	[Fact]
+	public void AMessagesNumberReadsTheSameInACommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Play.Load(Inbox(Play.NewDataFolder(), "{\"actionType\":\"difficulty\",\"actionData\":\"1.5\",\"active\":true,\"maxExecutions\":1,\"expirationDate\":\"2099-01-01T00:00:00\"}"));
+			Play.Do("click Start", "wait 1");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(1.5f, GameCore.core.profile.settings.difficulty);
 		Assert.Empty(GameCore.core.profile.activeMessages);
 	}
 

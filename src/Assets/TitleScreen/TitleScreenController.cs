@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using SuperPuckJamData;
 using UnityEngine;
@@ -492,7 +493,8 @@ public class TitleScreenController : MonoBehaviour
             {
                 if (activeMessage.maxExecutions > 0 && activeMessage.active)
                 {
-                    yield return this.StartCoroutine(this.ProcessActiveMessage(activeMessage));
+                    if (activeMessage.expirationDate >= System.DateTime.Now)
+                        yield return this.StartCoroutine(this.ProcessActiveMessage(activeMessage));
                     if (activeMessage.maxExecutions <= 0 || activeMessage.expirationDate < System.DateTime.Now || !activeMessage.active)
                     {
                         recycleBin.Add(activeMessage);
@@ -529,19 +531,19 @@ public class TitleScreenController : MonoBehaviour
         }
         if (activeMessage.actionType == "graphicquality")
         {
-            GameCore.core.profile.settings.graphicQuality = float.Parse(activeMessage.actionData);
+            GameCore.core.profile.settings.graphicQuality = float.Parse(activeMessage.actionData, CultureInfo.InvariantCulture);
         }
         if (activeMessage.actionType == "difficulty")
         {
-            GameCore.core.profile.settings.difficulty = float.Parse(activeMessage.actionData);
+            GameCore.core.profile.settings.difficulty = float.Parse(activeMessage.actionData, CultureInfo.InvariantCulture);
         }
         if (activeMessage.actionType == "setupgrade")
         {
-            this.ModifyUpgrade(activeMessage.actionData, float.Parse(activeMessage.objectData), true);
+            this.ModifyUpgrade(activeMessage.actionData, float.Parse(activeMessage.objectData, CultureInfo.InvariantCulture), true);
         }
         if (activeMessage.actionType == "modifyupgrade")
         {
-            this.ModifyUpgrade(activeMessage.actionData, float.Parse(activeMessage.objectData));
+            this.ModifyUpgrade(activeMessage.actionData, float.Parse(activeMessage.objectData, CultureInfo.InvariantCulture));
         }
         if (activeMessage.actionType == "item")
         {
@@ -1066,7 +1068,7 @@ public class TitleScreenController : MonoBehaviour
             yield return 1;
         }
         GameCore.core.HideBannerAds();
-        Destroy(audioStatic);
+        Destroy(audioStatic.gameObject);
         SceneManager.LoadScene("Game");
     }
 
@@ -3563,7 +3565,7 @@ public class TitleScreenController : MonoBehaviour
             AddStatisticItemToPanel("Distance", (statistics.totalDistance).ToString("#0.0"), false);
         }
         DateTime gameTime = new DateTime().AddSeconds(statistics.gameTime);
-        AddStatisticItemToPanel("Game Time", (statistics.gameTime >= 3600f) ? gameTime.ToString("H:mm:ss.ff") : gameTime.ToString("mm:ss.ff"), gameOver && best.gameTime < GameCore.core.statistics.gameTime);
+        AddStatisticItemToPanel("Game Time", (statistics.gameTime >= 3600f) ? (int)(statistics.gameTime / 3600f) + gameTime.ToString(":mm:ss.ff") : gameTime.ToString("mm:ss.ff"), gameOver && best.gameTime < GameCore.core.statistics.gameTime);
         AddStatisticItemToPanel("Enemies Defeated", (subtext && (statistics.enemiesMissed + statistics.enemiesKilled) > 0f ? colorStatAverage + ((statistics.enemiesKilled / (statistics.enemiesMissed + statistics.enemiesKilled)) * 100f).ToString("#0") + colorStatAverageSuffix : string.Empty) + statistics.enemiesKilled, gameOver && best.enemiesKilled < GameCore.core.statistics.enemiesKilled);
         AddStatisticItemToPanel("Enemies Survived", (subtext && (statistics.enemiesMissed + statistics.enemiesKilled) > 0f ? colorStatAverage + ((statistics.enemiesMissed / (statistics.enemiesMissed + statistics.enemiesKilled)) * 100f).ToString("#0") + colorStatAverageSuffix : string.Empty) + statistics.enemiesMissed, gameOver && best.enemiesMissed < GameCore.core.statistics.enemiesMissed);
         AddStatisticItemToPanel("Damage Dealt", statistics.damageDealt.ToString(), gameOver && best.damageDealt < GameCore.core.statistics.damageDealt);
