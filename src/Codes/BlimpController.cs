@@ -226,7 +226,7 @@ public class BlimpController : MonoBehaviour
                         BlastOff();
                         NextSubMode();
                     }
-                    if (myTransform.position.x < 0.5f)
+                    else if (myTransform.position.x < 0.5f)
                     {
                         GameController.game.player.Hit(2, true, true);
                         BlastOff();
@@ -351,7 +351,7 @@ public class BlimpController : MonoBehaviour
                 StartCoroutine(KillSub());
             }
         }
-        if (level > 0f)
+        if (level > 0f && !dying)
         {
 
             if (Random.Range(0f, 1f) < 0.26f * Time.deltaTime)
@@ -485,7 +485,10 @@ public class BlimpController : MonoBehaviour
     private IEnumerator HitDelaySub(float Damage, float Delay)
     {
         yield return new WaitForSeconds(Delay);
-        Hit(Damage);
+        if (!dying)
+        {
+            Hit(Damage);
+        }
     }
 
     public void Hit(float Damage)

@@ -45,6 +45,9 @@ public static class AnimationExtensions {
 				onComplete();
 		}else{
 			animation.Play (clipName);
+			yield return new WaitForSeconds(animation[clipName].length);
+			if(onComplete != null)
+				onComplete();
 		}
 	}
 }

@@ -48,12 +48,12 @@ public class ButtonEffect : MonoBehaviour {
 			for (int i = 0; i < image.Length; i++) {
 				imageOriginalColor[i] = image[i].color;
 			}
-			
-			textOriginalColor = new Color[text.Length];
-			
-			for (int i = 0; i < text.Length; i++) {
-				textOriginalColor[i] = text[i].color;
-			}
+		}
+		
+		textOriginalColor = new Color[text.Length];
+		
+		for (int i = 0; i < text.Length; i++) {
+			textOriginalColor[i] = text[i].color;
 		}
 		
 		buttonPulseCount = buttonPulseOffset;

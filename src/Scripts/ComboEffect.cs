@@ -40,12 +40,12 @@ public class ComboEffect : MonoBehaviour {
 			for (int i = 0; i < image.Length; i++) {
 				imageOriginalColor[i] = image[i].color;
 			}
-			
-			textOriginalColor = new Color[text.Length];
-			
-			for (int i = 0; i < text.Length; i++) {
-				textOriginalColor[i] = text[i].color;
-			}
+		}
+		
+		textOriginalColor = new Color[text.Length];
+		
+		for (int i = 0; i < text.Length; i++) {
+			textOriginalColor[i] = text[i].color;
 		}
 		
 		gameObject.SetActive(false);

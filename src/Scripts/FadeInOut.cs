@@ -46,7 +46,7 @@ public class FadeInOut : MonoBehaviour {
 		Transform me = transform;
 		float scale = me.localScale.x;
 		
-		for (float i = 0; i <= 1; i += 0.015f/FadeTime) {
+		for (float i = 0; i < 1 + 0.015f/FadeTime; i += 0.015f/FadeTime) {
 			for (int j = 0; j < text.Length; j++) {
 				text[j].color = Color.Lerp(fadeInColor, textOriginalColor[j], i);
 			}
@@ -71,7 +71,7 @@ public class FadeInOut : MonoBehaviour {
 		Transform me = transform;
 		float scale = me.localScale.x;
 		
-		for (float i = 0; i <= 1; i += 0.015f/FadeTime) {
+		for (float i = 0; i < 1 + 0.015f/FadeTime; i += 0.015f/FadeTime) {
 			for (int j = 0; j < text.Length; j++) {
 				text[j].color = Color.Lerp(textOriginalColor[j], fadeOutColor, i);
 			}

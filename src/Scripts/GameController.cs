@@ -583,7 +583,7 @@ public class GameController : MonoBehaviour {
 			case "specialNinja" : masterStickAttackHitScreenPercentage += .1f + core.profile.upgrades.petAbilityBoost * 0.01f ; break;
 			case "specialBartender" : masterBottleRageMultiplier += .25f + core.profile.upgrades.petAbilityBoost * 0.0375f ; masterKegDamage += 1; break;
 			case "specialTrainer" : masterStickAttackFiresWavePercentage += .175f + core.profile.upgrades.petAbilityBoost * 0.01875f ; break;
-			case "specialTimekeeper" : masterSpecialTimerResetPercentage = .115f + core.profile.upgrades.petAbilityBoost * 0.0125f; break;
+			case "specialTimekeeper" : masterSpecialTimerResetPercentage += .115f + core.profile.upgrades.petAbilityBoost * 0.0125f; break;
 			case "specialElectrician" : masterLightChanceMultiplier += .1f + core.profile.upgrades.petAbilityBoost * 0.01f  ; masterLightDamageRadiusMultiplier += .25f + core.profile.upgrades.petAbilityBoost * 0.0375f  ; masterLightDamage += 1; break;
 			case "specialPyro" : masterEnemyExplosionPercentage += .025f + core.profile.upgrades.petAbilityBoost * 0.0025f  ; break;
 			case "specialFryCook" : masterRandomHealingPercentage += .000775f + core.profile.upgrades.petAbilityBoost * .3125E-4f  ; break;
@@ -597,7 +597,7 @@ public class GameController : MonoBehaviour {
 		masterMoneyDropPercentage += 0.005f;
 		masterStickAttackHitScreenPercentage += 0.02f;
 		masterStickAttackFiresWavePercentage += 0.035f;
-		masterSpecialTimerResetPercentage = 0.025f;
+		masterSpecialTimerResetPercentage += 0.025f;
 		masterEnemyExplosionPercentage += 0.01f;
 		masterMegaCriticalPercentage += 0.04f;
 		masterMissedCratesReleaseItemPercentage += 0.1f;
@@ -2832,15 +2832,17 @@ public class GameController : MonoBehaviour {
 		gameModeTimer = gameModeTimer / Factor;
 		StartCoroutine(player.SpeedPotion(Time, Factor));
 		float originalSpeed = speed;
-		speed = speed * Factor;
+		float boost = originalSpeed * (Factor - 1);
+		speed += boost;
 		while(Time >= 0) {
 			if(Time < 1) {
-				speed = originalSpeed + originalSpeed * ((Factor - 1) * Time);
+				speed += originalSpeed * ((Factor - 1) * Time) - boost;
+				boost = originalSpeed * ((Factor - 1) * Time);
 			}
 			yield return wait;
 			Time -= 0.1f;
 		}
-		speed = originalSpeed;
+		speed -= boost;
 	}
 	
 	public void SpecialAttack(string Name) {

@@ -66,7 +66,7 @@ public class ObjectPooler : MonoBehaviour {
 	public GameObject GetObjectRandom()
 	{
 		for (int i = 0; i < 15; i++){
-			randomInt = Random.Range(0, size - 1);
+			randomInt = Random.Range(0, size);
 			
 			if(!objects[randomInt].activeInHierarchy)
 			{

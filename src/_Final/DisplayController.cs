@@ -40,6 +40,7 @@ public class DisplayController : MonoBehaviour
     public GameObject goldTotalPanel = null;
     public Image foreground;
     public Color colorForeground = new Color(0f, 0f, 0f, 0.62f);
+    bool foregroundFadingOut = false;
     public ButtonEffect stickBarFlash = null;
     public ButtonEffect rageBarFlash = null;
 
@@ -229,8 +230,9 @@ public class DisplayController : MonoBehaviour
 
     public void FadeInForeground()
     {
-        if (!display.foreground.enabled)
+        if (!display.foreground.enabled || foregroundFadingOut)
         {
+            foregroundFadingOut = false;
             display.foreground.enabled = true;
             StartCoroutine(FadeInForegroundSub());
         }
@@ -258,13 +260,18 @@ public class DisplayController : MonoBehaviour
     IEnumerator FadeOutForegroundSub()
     {
         float amt = 0f;
-        while (amt <= 1f)
+        foregroundFadingOut = true;
+        while (amt <= 1f && foregroundFadingOut)
         {
             display.foreground.color = Color.Lerp(colorForeground, Color.clear, amt);
             yield return 0;
             amt += 0.1f;
         }
-        display.foreground.enabled = false;
+        if (foregroundFadingOut)
+        {
+            foregroundFadingOut = false;
+            display.foreground.enabled = false;
+        }
     }
 
     public IEnumerator FlashScore(float previous, float current)
@@ -476,7 +483,7 @@ public class DisplayController : MonoBehaviour
         objRect.localScale = new Vector3(1f, 1f, 1f);
         objRect.anchoredPosition = new Vector2(0f, 100f);
 
-        objGoal.RefreshBoss(BossName, "Boss!");
+        objGoal.RefreshBoss(BossName, Title);
         objFade.FadeIn(0.5f, 0f, false);
         yield return StartCoroutine(GameCore.core.timeScaleIndependentUpdate.TimeScaleIndependentWaitForSeconds(2f));
         objFade.FadeOut(0.75f, 0f, false);

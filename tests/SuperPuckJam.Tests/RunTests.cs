@@ -65,9 +65,11 @@ public class RunTests
 		Assert.True(BossManager.bossManager.BossCheck());
 		Assert.Equal(GameMode.Boss, game.gameMode);
 		JamboniController jamboni = BossManager.bossManager.currentBossObject.GetComponent<JamboniController>();
-		Program.Wait(0.5f);
+		Play.WaitFor(() => jamboni.myTransform.position.x > 4.3f);
 		float gold = GameCore.core.statistics.goldCollected;
 
+		// a hit still on its way when the boss dies pays nothing more
+		jamboni.HitDelay(1, 0.25f);
 		jamboni.Hit(jamboni.life);
 		Program.Wait(4.5f);
 
@@ -84,10 +86,9 @@ public class RunTests
 		Program.Drag(450, 360, 450 - vx / 3.52f * 72, 360 - vy / 3.84f * 72, 0.1f);
 	}
 
-	[Fact]
-	public void PucksPastTheBlimpsShieldTakeItAndThenBringItDown()
+	// the second boss, the blimp, past its fly-in, once the first, the Jamboni, is killed
+	static BlimpController BlimpAfterAJamboni(GameController game)
 	{
-		GameController game = Play.StartRun();
 		game.player.life = 100;
 		BossManager bosses = BossManager.bossManager;
 		game.distance = bosses.firstBossDistance;
@@ -100,6 +101,15 @@ public class RunTests
 		Assert.True(bosses.BossCheck());
 		BlimpController blimp = bosses.currentBossObject.GetComponent<BlimpController>();
 		Play.WaitFor(() => blimp.subMode == 2);
+		return blimp;
+	}
+
+	[Fact]
+	public void PucksPastTheBlimpsShieldTakeItAndThenBringItDown()
+	{
+		GameController game = Play.StartRun();
+		BossManager bosses = BossManager.bossManager;
+		BlimpController blimp = BlimpAfterAJamboni(game);
 		blimp.life = 3;
 
 		for (int i = 0; i < 60 && !blimp.dying; i++)
@@ -112,6 +122,18 @@ public class RunTests
 		Assert.False(blimp.hasShield);
 		Assert.Equal(1, GameCore.core.statistics.blimpBossesKilled);
 		Assert.Equal(Boss.None, bosses.currentBoss);
+	}
+
+	[Fact]
+	public void AHitDelayedPastTheBlimpsDeathPaysNothingMore()
+	{
+		GameController game = Play.StartRun();
+		BlimpController blimp = BlimpAfterAJamboni(game);
+		blimp.HitDelay(1, 2f);
+		blimp.Hit(blimp.life);
+		Program.Wait(9f);
+		Assert.Equal(1, GameCore.core.statistics.blimpBossesKilled);
+		Assert.Equal(Boss.None, BossManager.bossManager.currentBoss);
 	}
 
 	[Fact]
@@ -157,6 +179,11 @@ public class RunTests
 	public void ADragBackFromTheLeftZoneThrowsAMovingPuck()
 	{
 		GameController game = Play.StartRun();
+		game.masterPuckCriticalThreshold = 0;
+		game.masterPuckCriticalPercentage = 1;
+		game.masterMegaCriticalPercentage = 1;
+		Puck first = game.puckPool.objects[0].GetComponent<Puck>();
+		float width = first.trailRenderer.startWidth;
 		Program.Drag(200, 300, 60, 250, 0.1f);
 		Program.Wait(0.2f);
 
@@ -164,6 +191,17 @@ public class RunTests
 		Assert.NotNull(puck);
 		Assert.True(puck.GetComponent<Rigidbody2D>().velocity.x > 3);
 		Assert.Equal(1, GameCore.core.statistics.pucksThrown);
+
+		// gone and thrown again as a plain puck, it comes back from the pool with its trigger and no mega-critical left
+		Assert.Same(first.gameObject, puck);
+		Play.WaitFor(() => !puck.activeInHierarchy);
+		game.masterPuckCriticalPercentage = 0;
+		Program.Drag(200, 300, 60, 250, 0.1f);
+		Program.Wait(0.2f);
+		Assert.True(puck.activeInHierarchy);
+		Assert.True(first.triggerCollider != null && first.triggerCollider.enabled);
+		Assert.False(first.particleMegaCritical.activeSelf);
+		Assert.Equal(width, first.trailRenderer.startWidth, 4);
 	}
 
 	[Fact]
@@ -222,6 +260,22 @@ public class RunTests
 		PassesThePlayer(Object.Instantiate(game.tires, game.offscreen, Quaternion.identity) as GameObject);
 		Assert.Equal(1, GameCore.core.statistics.hitByTires);
 		Assert.Equal(8, player.life);
+	}
+
+	[Fact]
+	public void ASecondSpeedPotionOrASlowItemInOneLeavesTheSpeedWhereItBelongs()
+	{
+		GameController game = Play.StartRun();
+		float speed = game.speed;
+		Object.Instantiate(game.items[5], game.offscreen, Quaternion.identity);
+		Program.Wait(3f);
+		Object.Instantiate(game.items[5], game.offscreen, Quaternion.identity);
+		Program.Wait(3f);
+		Object.Instantiate(game.items[7], game.offscreen, Quaternion.identity);
+		Program.Wait(10f);
+
+		Assert.Equal(3, GameCore.core.statistics.itemsCollected);
+		Assert.InRange(game.speed, speed - 0.05f, speed - 0.03f);
 	}
 
 	[Fact]

@@ -103,6 +103,7 @@ public class GoalieController : EnemyController
                     {
                         disabled = false;
                         scriptTime = 0.0f;
+                        StartCoroutine(PushEnemy());
                         if(Random.Range(0.0f, 1.0f) < 0.26f + level * 0.04f)
                         {
                             StartCoroutine(Roar(false));

@@ -21,6 +21,7 @@ public class Puck : MonoBehaviour
 	public float damageMultiplier = 1;
 	public Transform myTransform;
 	private float localTime;
+	private bool megaCriticalMode;
 	
 	void Update ()
 	{
@@ -39,7 +40,7 @@ public class Puck : MonoBehaviour
 	{
 		if (Override || howitzerMode == false)
 		{
-			Destroy(triggerCollider);
+			triggerCollider.enabled = false;
 			CancelInvoke();
 			rigidBody2D.velocity = new Vector2(rigidBody2D.velocity.x * 0.33f, rigidBody2D.velocity.y * 0.33f);
 			trailRenderer.time = -1;
@@ -51,6 +52,7 @@ public class Puck : MonoBehaviour
 			if (criticalMode)
 			{
 				particleCritical.SetActive(false);
+				particleMegaCritical.SetActive(false);
 			}
 			if (chargeMode)
 			{
@@ -89,6 +91,7 @@ public class Puck : MonoBehaviour
 			trailRenderer.startWidth += 0.12f;
 			trailRenderer.time += 0.25f;
 			particleMegaCritical.SetActive(true);
+			megaCriticalMode = true;
 		}
 		else
 		{
@@ -147,7 +150,9 @@ public class Puck : MonoBehaviour
 			criticalMode = false;
 			damageMultiplier = 1;
 			particleCritical.SetActive(false);
-			trailRenderer.startWidth -= 0.1f;
+			particleMegaCritical.SetActive(false);
+			trailRenderer.startWidth -= megaCriticalMode ? 0.12f : 0.1f;
+			megaCriticalMode = false;
 		}
 		
 		if (howitzerMode)
@@ -173,6 +178,7 @@ public class Puck : MonoBehaviour
 		trailRenderer.time = 0.15f;
 		
 		disabled = false;
+		triggerCollider.enabled = true;
 		trailRenderer.enabled = true;
 		gameObject.SetActive(true);
 	}

@@ -149,7 +149,7 @@ public class JamboniController : MonoBehaviour
             localTime += Time.smoothDeltaTime;
             myTransform.Translate(new Vector3(Mathf.Sin(localTime * 0.5f) * Time.deltaTime * 1.25f, Mathf.Sin(localTime * 1.1f) * Time.deltaTime * 0.5f, 0.0f));
         }
-        if(level > 0)
+        if(level > 0 && !dying)
         {
             if(Random.Range(0.0f, 1.0f) < 0.26f * Time.deltaTime)
             {
@@ -231,7 +231,10 @@ public class JamboniController : MonoBehaviour
     private IEnumerator HitDelaySub(float Damage, float Delay)
     {
         yield return new WaitForSeconds(Delay);
-        Hit(Damage);
+        if(!dying)
+        {
+            Hit(Damage);
+        }
     }
 
     public void Hit(float Damage)
