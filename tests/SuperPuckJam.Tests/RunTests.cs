@@ -268,13 +268,18 @@ public class RunTests
 		GameController game = Play.StartRun();
 		float speed = game.speed;
 		Object.Instantiate(game.items[5], game.offscreen, Quaternion.identity);
-		Program.Wait(3f);
+		Play.WaitFor(() => GameCore.core.statistics.itemsCollected == 1);
+		Program.Wait(2f);
 		Object.Instantiate(game.items[5], game.offscreen, Quaternion.identity);
-		Program.Wait(3f);
+		Play.WaitFor(() => GameCore.core.statistics.itemsCollected == 2);
 		Object.Instantiate(game.items[7], game.offscreen, Quaternion.identity);
+		Program.Wait(5f);
+		// the first potion is over, the second not yet
+		Assert.Equal(3, GameCore.core.statistics.itemsCollected);
+		Assert.True(game.player.invincible);
 		Program.Wait(10f);
 
-		Assert.Equal(3, GameCore.core.statistics.itemsCollected);
+		Assert.False(game.player.invincible);
 		Assert.InRange(game.speed, speed - 0.05f, speed - 0.03f);
 	}
 

@@ -34,6 +34,7 @@ public class PlayerController : MonoBehaviour
 	// who has already hit: one attack of an enemy, one projectile or wall, costs one hit while it touches the player
 	private HashSet<Component> struck = new HashSet<Component>();
 	private HashSet<EnemyController> inReach = new HashSet<EnemyController>();
+	private int speedPotions;
 
 	void Awake()
 	{
@@ -348,10 +349,15 @@ public class PlayerController : MonoBehaviour
 	// the speed potion: untouchable and quicker for its time
 	public IEnumerator SpeedPotion(float Time, float Factor)
 	{
+		speedPotions++;
 		invincible = true;
 		animator.speed = Factor;
 		yield return new WaitForSeconds(Time);
-		animator.speed = 1;
-		invincible = false;
+		speedPotions--;
+		if (speedPotions == 0)
+		{
+			animator.speed = 1;
+			invincible = false;
+		}
 	}
 }
