@@ -241,7 +241,7 @@ public class DisplayController : MonoBehaviour
     IEnumerator FadeInForegroundSub()
     {
         float amt = 0f;
-        while (amt <= 1f)
+        while (amt < 1.1f)
         {
             display.foreground.color = Color.Lerp(Color.clear, colorForeground, amt);
             yield return 0;
