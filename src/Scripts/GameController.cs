@@ -2836,8 +2836,9 @@ public class GameController : MonoBehaviour {
 		speed += boost;
 		while(Time >= 0) {
 			if(Time < 1) {
-				speed += originalSpeed * ((Factor - 1) * Time) - boost;
+				speed -= boost;
 				boost = originalSpeed * ((Factor - 1) * Time);
+				speed += boost;
 			}
 			yield return wait;
 			Time -= 0.1f;
