@@ -1757,7 +1757,7 @@ public class GameController : MonoBehaviour {
 			if (HowitzerMode && UnityEngine.Random.Range(0f,1f) < core.profile.specialAttacks["Howitzer"].modifierSecondary) {
 
 				for (float i = -7; i <= 7; i += 7) {
-					StartCoroutine (ThrowPuckSub ((Vector2)(Quaternion.Euler (0, 0, i) * Force), HowitzerMode, ChargeMode, PuckStormPuck));
+					StartCoroutine (ThrowPuckSub (Quaternion.Euler (0, 0, i) * Force, HowitzerMode, ChargeMode, PuckStormPuck));
 				}
 				SpecialEffectController.specialEffects.CameraFlash(0.5f, 0.5f);
 			}
@@ -2582,7 +2582,7 @@ public class GameController : MonoBehaviour {
 		for(int i = 0; i < 5; i++) {
 			GameObject item = GameObject.Instantiate(tire);
 			Rigidbody2D rigidBody = item.GetComponent<Rigidbody2D>();
-			item.transform.position = Location + new Vector3(0,-1f + 0.5f * (float)i);
+			item.transform.position = Location + new Vector3(0,-1f + 0.5f * i);
 			rigidBody.AddForce(GameCore.RandomVector2(0f, 5f, 0f, 5f), ForceMode2D.Impulse);
 			rigidBody.AddTorque(UnityEngine.Random.Range(-10, 10));
 		}
@@ -2614,7 +2614,7 @@ public class GameController : MonoBehaviour {
 		Item.myTransform.FindChild("Fixture").gameObject.SetActive(false);
 		Rigidbody2D rigidBody = Item.GetComponent<Rigidbody2D>();
 		rigidBody.isKinematic = false;
-		rigidBody.AddForce((Vector2)(new Vector3(0.8f, 0, 0)), ForceMode2D.Impulse);
+		rigidBody.AddForce(new Vector2(0.8f, 0), ForceMode2D.Impulse);
 		rigidBody.AddTorque(UnityEngine.Random.Range(-30f, 30f));
 		rigidBody.gravityScale = 1.15f;
 	}
@@ -3125,16 +3125,16 @@ public class GameController : MonoBehaviour {
 	public IEnumerator ProcessCases() {
 		panelCases.gameObject.SetActive(true);
 		panelCases.AnimateIn ();
-		int cap = casesCollected.Count;
-		panelCases.Refresh (cap);
+		int casesLeft = casesCollected.Count;
+		panelCases.Refresh (casesLeft);
 		yield return new WaitForSeconds(0.3f);
 
 		foreach (float distance in casesCollected) {
 
 			yield return new WaitForSeconds(0.75f);
-			cap--;
-			panelCases.Refresh(cap);
-			panelCases.AnimateCaseIn (cap == 0);
+			casesLeft--;
+			panelCases.Refresh(casesLeft);
+			panelCases.AnimateCaseIn (casesLeft == 0);
 			yield return new WaitForSeconds(1f);
 
 			float chance = UnityEngine.Random.Range (0f, 1f);
@@ -3198,7 +3198,7 @@ public class GameController : MonoBehaviour {
 		GameCore.core.PlaySound("OrchestraStab");
 		GameCore.core.PlaySound("Clap");
 		SpecialEffectController.specialEffects.CameraFlash(4f, 4.5f);
-		SpecialEffectController.specialEffects.InstantiateStarburst (panelCases.caseLarge.transform.position, (int)12f);
+		SpecialEffectController.specialEffects.InstantiateStarburst (panelCases.caseLarge.transform.position, 12);
 
 		yield return new WaitForSeconds(5.5f);
 
@@ -3238,7 +3238,7 @@ public class GameController : MonoBehaviour {
 			if (any) {
 				yield return new WaitForSeconds(0.8f);
 			}
-			panelGoals.SwitchModesOverride ((int)GameType.Casual);
+			panelGoals.SwitchModesOverride (1);
 
 			yield return new WaitForSeconds(0.8f);
 			GameCore.core.profile.statisticsTotals.weeklyGoalsCompleted++;

@@ -220,11 +220,11 @@ public class DisplayController : MonoBehaviour
     {
         if (ShowTotalOnly)
         {
-            textGoldTotal.text = string.Empty + GameCore.core.profile.gold.ToString();
+            textGoldTotal.text = GameCore.core.profile.gold.ToString();
         }
         else
         {
-            textGoldTotal.text = string.Empty + (GameCore.core.profile.gold + game.gold).ToString();
+            textGoldTotal.text = (GameCore.core.profile.gold + game.gold).ToString();
         }
     }
 
