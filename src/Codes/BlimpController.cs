@@ -421,23 +421,23 @@ public class BlimpController : MonoBehaviour
         {
             if (!dying)
             {
-                Puck temp = col.GetComponent<Puck>();
-                if (!temp.disabled)
+                Puck puck = col.GetComponent<Puck>();
+                if (!puck.disabled)
                 {
-                    temp.Disable(false);
+                    puck.Disable(false);
                     if (hasShield && shieldCollider.IsTouching(col))
                     {
-                        GameController.game.ShieldHit(temp.myTransform.position);
+                        GameController.game.ShieldHit(puck.myTransform.position);
                     }
                     else
                     {
-                        if (temp.criticalMode)
+                        if (puck.criticalMode)
                         {
                             DisplayController.display.FlashSpecial("Critical Shot!", 0f, 1.5f);
                             SpecialEffectController.specialEffects.CameraFlash(0.4f, 0.4f);
                             ProgressManager.AddCriticalPuckHits(1f);
                         }
-                        GameController.game.HitBlimpBoss(this, temp.myTransform.position, 1f * temp.damageMultiplier);
+                        GameController.game.HitBlimpBoss(this, puck.myTransform.position, 1f * puck.damageMultiplier);
                         GameController.game.puckMissCounter = 0;
                     }
                 }
@@ -513,13 +513,13 @@ public class BlimpController : MonoBehaviour
 
     private IEnumerator HitSub(float Amount)
     {
-        Transform ballonTransform = baloon.transform;
+        Transform balloonTransform = baloon.transform;
         for (float time = 0.5f + 0.5f * Amount; time >= 0f; time -= 0.1f)
         {
-            ballonTransform.localPosition = myLocalPosition + GameCore.RandomVector3(-0.1f, 0.1f, -0.1f, 0.1f, 0f);
+            balloonTransform.localPosition = myLocalPosition + GameCore.RandomVector3(-0.1f, 0.1f, -0.1f, 0.1f, 0f);
             yield return new WaitForSeconds(0.015f);
         }
-        ballonTransform.localPosition = myLocalPosition;
+        balloonTransform.localPosition = myLocalPosition;
     }
 
     private void RemoveShield()
@@ -562,11 +562,11 @@ public class BlimpController : MonoBehaviour
         gameObject.layer = 9;
 
         GameCore.core.PlaySound("EnemyDie1", myTransform.position);
-        Transform ballonTransform = baloon.transform;
+        Transform balloonTransform = baloon.transform;
         WaitForSeconds timer = new WaitForSeconds(0.1f);
         for (int c = 0; c < 50;)
         {
-            ballonTransform.localRotation = Quaternion.Euler(0f, 0f, c * 0.64f);
+            balloonTransform.localRotation = Quaternion.Euler(0f, 0f, c * 0.64f);
             c++;
             if (Random.Range(0f, 1f) < 0.42f)
             {

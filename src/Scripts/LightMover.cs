@@ -34,7 +34,7 @@ public class LightMover : MonoBehaviour {
 		}
 	}
 	
-	private float tP;
+	private float motionTime;
 	
 	private float rotationOffset;
 	
@@ -45,22 +45,22 @@ public class LightMover : MonoBehaviour {
 		
 		if(!boss)
 		{
-			tP = Time.fixedTime + rotationOffset;
+			motionTime = Time.fixedTime + rotationOffset;
 		}
 		else
 		{
-			tP = localTime;
+			motionTime = localTime;
 		}
 		
 		
 		if(blimp)
 		{   
-			myTransform.localRotation = Quaternion.Euler(0, 0, rotationOffset - Mathf.Sin (tP * (movementScale + 0.25f)) * movementScale * 3);
+			myTransform.localRotation = Quaternion.Euler(0, 0, rotationOffset - Mathf.Sin (motionTime * (movementScale + 0.25f)) * movementScale * 3);
 		}
 		else if(pet)
 		{
-			myTransform.Translate((Mathf.Sin (tP / 1.5f)) * Time.fixedDeltaTime * 0.6f, Mathf.Sin(tP) * Time.fixedDeltaTime * 0.4f, 0);
-			myTransform.localRotation = Quaternion.Euler(0, 0, rotationOffset - Mathf.Sin (tP * (movementScale + 0.25f)) * movementScale * 3);
+			myTransform.Translate((Mathf.Sin (motionTime / 1.5f)) * Time.fixedDeltaTime * 0.6f, Mathf.Sin(motionTime) * Time.fixedDeltaTime * 0.4f, 0);
+			myTransform.localRotation = Quaternion.Euler(0, 0, rotationOffset - Mathf.Sin (motionTime * (movementScale + 0.25f)) * movementScale * 3);
 			
 			if(sparking)
 			{

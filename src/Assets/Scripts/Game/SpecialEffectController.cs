@@ -98,11 +98,11 @@ public class SpecialEffectController : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			GameObject sparkObject = sparkPool.GetObject();
-			LifeParticle l = sparkObject.GetComponent<LifeParticle>();
+			LifeParticle particle = sparkObject.GetComponent<LifeParticle>();
 			
-			l.Reset();
-			l.myTransform.position = Position + new Vector3(Random.Range(-0.25f, 0.25f), Random.Range(-0.05f, 0.01f));
-			l.myTransform.rotation = Quaternion.identity;
+			particle.Reset();
+			particle.myTransform.position = Position + new Vector3(Random.Range(-0.25f, 0.25f), Random.Range(-0.05f, 0.01f));
+			particle.myTransform.rotation = Quaternion.identity;
 			
 			Rigidbody2D sparkRigidbody2D = sparkObject.GetComponent<Rigidbody2D>();
 			sparkRigidbody2D.AddForce(new Vector2(Random.Range(-17f, -3f) * velocityModifier, Random.Range(3f, 5f) * velocityModifier), ForceMode2D.Impulse);
@@ -119,11 +119,11 @@ public class SpecialEffectController : MonoBehaviour
 	public void InstantiateSpark (Vector3 Position, int SortOrder = -999)
 	{
 		GameObject sparkObject = sparkPool.GetObject();
-		LifeParticle l = sparkObject.GetComponent<LifeParticle>();
+		LifeParticle particle = sparkObject.GetComponent<LifeParticle>();
 		
-		l.Reset();
-		l.myTransform.position = Position + new Vector3(Random.Range(-0.25f, 0.25f), Random.Range(-0.05f, 0.01f));
-		l.myTransform.rotation = Quaternion.identity;
+		particle.Reset();
+		particle.myTransform.position = Position + new Vector3(Random.Range(-0.25f, 0.25f), Random.Range(-0.05f, 0.01f));
+		particle.myTransform.rotation = Quaternion.identity;
 		
 		Rigidbody2D sparkRigidbody2D = sparkObject.GetComponent<Rigidbody2D>();
 		sparkRigidbody2D.AddForce(new Vector2(Random.Range(-17f, -3f), Random.Range(3f, 5f)), ForceMode2D.Impulse);
@@ -139,7 +139,7 @@ public class SpecialEffectController : MonoBehaviour
 	{
 		int a;
 		GameObject originalObject;
-		LifeParticle l;
+		LifeParticle particle;
 		Rigidbody2D rigidbody2D;
 		
 		for (a = 0; a < Amount; a++)
@@ -148,9 +148,9 @@ public class SpecialEffectController : MonoBehaviour
 			
 			if (originalObject != null)
 			{
-				l = originalObject.GetComponent<LifeParticle>();
-				l.Reset();
-				l.myTransform.position = new Vector3(Position.x + Random.Range(-2f, -0.5f), Position.y + Random.Range(-0.25f, 0.25f), Position.z);
+				particle = originalObject.GetComponent<LifeParticle>();
+				particle.Reset();
+				particle.myTransform.position = new Vector3(Position.x + Random.Range(-2f, -0.5f), Position.y + Random.Range(-0.25f, 0.25f), Position.z);
 				rigidbody2D = originalObject.GetComponent<Rigidbody2D>();
 				rigidbody2D.isKinematic = true;
 				rigidbody2D.isKinematic = false;
@@ -267,10 +267,10 @@ public class SpecialEffectController : MonoBehaviour
 			GameCore.core.FlashForeground(0, 0.08f, Color.white, Random.Range(0.04f, 0.12f) * Strength, true);
 			
 			GameObject cameraFlash = flashPool.GetObject();
-			LifeParticle l = cameraFlash.GetComponent<LifeParticle>();
+			LifeParticle particle = cameraFlash.GetComponent<LifeParticle>();
 			
-			l.Reset();
-			l.myTransform.position = GameCore.RandomVector3(-9.5f, 9.5f, 4, 0, 0);
+			particle.Reset();
+			particle.myTransform.position = GameCore.RandomVector3(-9.5f, 9.5f, 4, 0, 0);
 			
 			yield return new WaitForSeconds( (Random.Range(0.05f, 0.25f) + (t / Seconds) ) / (Strength * 3) );
 		}
