@@ -305,8 +305,8 @@ public class TitleScreenController : MonoBehaviour
     {
         GameObject twink = UnityEngine.Object.Instantiate(this.twink, new Vector3(location.x + UnityEngine.Random.Range(-0.35f, 2.5f), location.y + UnityEngine.Random.Range(-0.25f, 0.25f), location.z), Quaternion.identity) as GameObject;
         twink.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(0f, 0.5f)), ForceMode2D.Impulse);
-        float signal = UnityEngine.Random.Range(0.85f, 1.75f);
-        twink.transform.localScale = new Vector3(signal, signal, 1);
+        float scale = UnityEngine.Random.Range(0.85f, 1.75f);
+        twink.transform.localScale = new Vector3(scale, scale, 1);
         UnityEngine.Object.Destroy(twink, 2f);
     }
 
@@ -346,7 +346,7 @@ public class TitleScreenController : MonoBehaviour
             GameCore.core.ResetProfile();
             this.profileResetCount = 0;
             if (this.googleAnalytics != null)
-                this.googleAnalytics.LogEvent("Function", "Use", "ResetProfile", 0L);
+                this.googleAnalytics.LogEvent("Function", "Use", "ResetProfile", 0);
         }
     }
 
@@ -365,7 +365,7 @@ public class TitleScreenController : MonoBehaviour
             }
             this.enableDebugCount = 0;
             if (this.googleAnalytics != null)
-                this.googleAnalytics.LogEvent("Function", "Use", "EnableDebug", 0L);
+                this.googleAnalytics.LogEvent("Function", "Use", "EnableDebug", 0);
         }
     }
 
@@ -429,7 +429,7 @@ public class TitleScreenController : MonoBehaviour
     {
         tooltip.SetActive(false);
         if (this.googleAnalytics != null)
-            this.googleAnalytics.LogEvent("Function", "Use", "DismissTooltip", 0L);
+            this.googleAnalytics.LogEvent("Function", "Use", "DismissTooltip", 0);
     }
 
     public void ToggleEvents()
@@ -446,14 +446,14 @@ public class TitleScreenController : MonoBehaviour
     public void ShowLeaderboard()
     {
         if (this.googleAnalytics != null)
-            this.googleAnalytics.LogEvent("Function", "Use", "ShowLeaderboard", 0L);
+            this.googleAnalytics.LogEvent("Function", "Use", "ShowLeaderboard", 0);
         GameCore.core.ShowLeaderboard();
     }
 
     public void ShowAchievements()
     {
         if (this.googleAnalytics != null)
-            this.googleAnalytics.LogEvent("Function", "Use", "ShowAchievements", 0L);
+            this.googleAnalytics.LogEvent("Function", "Use", "ShowAchievements", 0);
         GameCore.core.ShowAchievements();
     }
 
@@ -827,12 +827,12 @@ public class TitleScreenController : MonoBehaviour
         {
             case "masterStoreDiscount":
                 {
-                    this.masterStoreDiscount = this.masterStoreDiscount + Amount;
+                    this.masterStoreDiscount += Amount;
                     break;
                 }
             case "masterUpgradeItemDiscount":
                 {
-                    this.masterUpgradeItemDiscount = this.masterUpgradeItemDiscount + Amount;
+                    this.masterUpgradeItemDiscount += Amount;
                     break;
                 }
             case "masterGoldModifierGoals":
@@ -1187,7 +1187,7 @@ public class TitleScreenController : MonoBehaviour
             this.SettingsCanvas.gameObject.SetActive(true);
             Version.text = "v" + GameCore.core.ApplicationVersion();
             if (this.googleAnalytics != null)
-                this.googleAnalytics.LogEvent("Function", "Use", "ShowSettings", 0L);
+                this.googleAnalytics.LogEvent("Function", "Use", "ShowSettings", 0);
         }
     }
 
@@ -1548,17 +1548,17 @@ public class TitleScreenController : MonoBehaviour
         }
         if (UpgradeCode == "SpecialAttack1-1")
         {
-            SpecialAttack pS = new SpecialAttack();
-            pS.name = "PuckStorm";
-            pS.modifierCooldown = 25f;
-            pS.modifierRage = 1f;
-            pS.modifierRageStart = 0.5f;
-            pS.level = 1f;
-            pS.modifierPrimary = 7f;
-            pS.modifierSecondary = 0f;
-            pS.iconNumber = 9;
-            GameCore.core.profile.specialAttacks.Add(pS.name, pS);
-            GameCore.core.profile.equippedSpecialAttacks.Add(0, pS.name);
+            SpecialAttack puckStorm = new SpecialAttack();
+            puckStorm.name = "PuckStorm";
+            puckStorm.modifierCooldown = 25f;
+            puckStorm.modifierRage = 1f;
+            puckStorm.modifierRageStart = 0.5f;
+            puckStorm.level = 1f;
+            puckStorm.modifierPrimary = 7f;
+            puckStorm.modifierSecondary = 0f;
+            puckStorm.iconNumber = 9;
+            GameCore.core.profile.specialAttacks.Add(puckStorm.name, puckStorm);
+            GameCore.core.profile.equippedSpecialAttacks.Add(0, puckStorm.name);
         }
         if (UpgradeCode == "SpecialAttack1-2")
         {
@@ -1574,17 +1574,17 @@ public class TitleScreenController : MonoBehaviour
         }
         if (UpgradeCode == "SpecialAttack2-1")
         {
-            SpecialAttack hW = new SpecialAttack();
-            hW.name = "Howitzer";
-            hW.modifierCooldown = 30f;
-            hW.modifierRage = 1f;
-            hW.modifierRageStart = 1f;
-            hW.level = 1f;
-            hW.modifierPrimary = 0f;
-            hW.modifierSecondary = 0f;
-            hW.iconNumber = 11;
-            GameCore.core.profile.specialAttacks.Add(hW.name, hW);
-            GameCore.core.profile.equippedSpecialAttacks.Add(1, hW.name);
+            SpecialAttack howitzer = new SpecialAttack();
+            howitzer.name = "Howitzer";
+            howitzer.modifierCooldown = 30f;
+            howitzer.modifierRage = 1f;
+            howitzer.modifierRageStart = 1f;
+            howitzer.level = 1f;
+            howitzer.modifierPrimary = 0f;
+            howitzer.modifierSecondary = 0f;
+            howitzer.iconNumber = 11;
+            GameCore.core.profile.specialAttacks.Add(howitzer.name, howitzer);
+            GameCore.core.profile.equippedSpecialAttacks.Add(1, howitzer.name);
         }
         if (UpgradeCode == "SpecialAttack2-2")
         {
@@ -1600,19 +1600,19 @@ public class TitleScreenController : MonoBehaviour
         }
         if (UpgradeCode == "SpecialAttack3-1")
         {
-            SpecialAttack eS = new SpecialAttack();
-            eS.name = "Enforcer";
-            eS.modifierCooldown = 45f;
-            eS.modifierRage = 0f;
-            eS.modifierRageStart = 0f;
-            eS.modifierLife = 1f;
-            eS.level = 1f;
-            eS.modifierPrimary = 1f;
-            eS.modifierSecondary = 0f;
-            eS.modifierTertiary = 0.25f;
-            eS.iconNumber = 10;
-            GameCore.core.profile.specialAttacks.Add(eS.name, eS);
-            GameCore.core.profile.equippedSpecialAttacks.Add(2, eS.name);
+            SpecialAttack enforcer = new SpecialAttack();
+            enforcer.name = "Enforcer";
+            enforcer.modifierCooldown = 45f;
+            enforcer.modifierRage = 0f;
+            enforcer.modifierRageStart = 0f;
+            enforcer.modifierLife = 1f;
+            enforcer.level = 1f;
+            enforcer.modifierPrimary = 1f;
+            enforcer.modifierSecondary = 0f;
+            enforcer.modifierTertiary = 0.25f;
+            enforcer.iconNumber = 10;
+            GameCore.core.profile.specialAttacks.Add(enforcer.name, enforcer);
+            GameCore.core.profile.equippedSpecialAttacks.Add(2, enforcer.name);
         }
         if (UpgradeCode == "SpecialAttack3-2")
         {
@@ -1628,16 +1628,16 @@ public class TitleScreenController : MonoBehaviour
         }
         if (UpgradeCode == "SpecialAttack4-1")
         {
-            SpecialAttack sC = new SpecialAttack();
-            sC.name = "Check";
-            sC.modifierCooldown = 60f;
-            sC.modifierRage = 1f;
-            sC.modifierRageStart = 1f;
-            sC.level = 1f;
-            sC.modifierPrimary = 2f;
-            sC.iconNumber = 8;
-            GameCore.core.profile.specialAttacks.Add(sC.name, sC);
-            GameCore.core.profile.equippedSpecialAttacks.Add(3, sC.name);
+            SpecialAttack check = new SpecialAttack();
+            check.name = "Check";
+            check.modifierCooldown = 60f;
+            check.modifierRage = 1f;
+            check.modifierRageStart = 1f;
+            check.level = 1f;
+            check.modifierPrimary = 2f;
+            check.iconNumber = 8;
+            GameCore.core.profile.specialAttacks.Add(check.name, check);
+            GameCore.core.profile.equippedSpecialAttacks.Add(3, check.name);
         }
         if (UpgradeCode == "SpecialAttack4-2")
         {
@@ -1930,9 +1930,9 @@ public class TitleScreenController : MonoBehaviour
     public void ConfirmRenameEquipment(StoreItem Item)
     {
         if (Item.code.StartsWith("Ring-") && this.googleAnalytics != null)
-            this.googleAnalytics.LogEvent("Store", "Rename", "Ring", 0L);
+            this.googleAnalytics.LogEvent("Store", "Rename", "Ring", 0);
         if (Item.code.StartsWith("Pet-") && this.googleAnalytics != null)
-            this.googleAnalytics.LogEvent("Store", "Rename", "Pet", 0L);
+            this.googleAnalytics.LogEvent("Store", "Rename", "Pet", 0);
         this.RenameCanvas.gameObject.SetActive(false);
         this.foreground.enabled = false;
         this.foreground.color = Color.clear;
@@ -3053,7 +3053,7 @@ public class TitleScreenController : MonoBehaviour
         }
         StoreItem storeItem;
         GameObject item;
-        float magicItemHeightNumber = 6.3f * 10f;
+        float itemHeight = 6.3f * 10f;
 
         item = Instantiate<GameObject>(itemPrefab);
         storeItem = item.GetComponent<StoreItem>();
@@ -3069,11 +3069,11 @@ public class TitleScreenController : MonoBehaviour
         storeItem.itemID = ItemID;
         storeItem.allowUnequip = AllowUnequip;
         storeItem.itemImage.sprite = Icon;
-        this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, magicItemHeightNumber * (itemPosition + 1f) + 20f);
+        this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, itemHeight * (itemPosition + 1f) + 20f);
         RectTransform rect = storeItem.GetComponent<RectTransform>();
         storeItem.transform.SetParent(itemPanel.transform);
         rect.localScale = new Vector3(1f, 1f, 1f);
-        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * magicItemHeightNumber + 3f, storeItem.initialRectHeight);
+        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * itemHeight + 3f, storeItem.initialRectHeight);
         rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 5f + requiredIndent * 12f, itemPanel.rect.width - requiredIndent * 12f);
         itemPosition += storeItem.height;
         requiredIndent++;
@@ -3097,7 +3097,7 @@ public class TitleScreenController : MonoBehaviour
         AddSpaceToPanel(0f, 0f);
         StoreItem storeItem;
         GameObject item;
-        float magicItemHeightNumber = 6.3f * 10f;
+        float itemHeight = 6.3f * 10f;
         if (Subtext)
         {
             item = Instantiate<GameObject>(subtextPrefab);
@@ -3109,11 +3109,11 @@ public class TitleScreenController : MonoBehaviour
         storeItem = item.GetComponent<StoreItem>();
         itemPosition += storeItem.topSpace;
         storeItem.title = Title;
-        this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, magicItemHeightNumber * (itemPosition + 1f) + 20f);
+        this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, itemHeight * (itemPosition + 1f) + 20f);
         RectTransform rect = storeItem.GetComponent<RectTransform>();
         storeItem.transform.SetParent(itemPanel.transform);
         rect.localScale = new Vector3(1f, 1f, 1f);
-        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * magicItemHeightNumber + 3f, storeItem.initialRectHeight);
+        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * itemHeight + 3f, storeItem.initialRectHeight);
         rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 5f, itemPanel.rect.width);
         itemPosition += storeItem.height;
         storeItems.Add(storeItem);
@@ -3153,12 +3153,12 @@ public class TitleScreenController : MonoBehaviour
                 {
                     otherExpanded = true;
                 }
-                callerDelta = ((float)storeItem.expandedHeight - storeItem.collapsedHeight) / 60f;
+                callerDelta = (storeItem.expandedHeight - storeItem.collapsedHeight) / 60f;
             }
             else if (storeItem.isExpanded)
             {
                 otherExpanded = true;
-                expandedDelta = ((float)storeItem.expandedHeight - storeItem.collapsedHeight) / 60f;
+                expandedDelta = (storeItem.expandedHeight - storeItem.collapsedHeight) / 60f;
                 storeItem.ToggleExpansion();
             }
             bottom = storeItem.rect.transform.localPosition.y - storeItem.rect.sizeDelta.y - 20f;
@@ -3229,7 +3229,7 @@ public class TitleScreenController : MonoBehaviour
         this.SetBestStatistics(GameCore.core.profile.statisticsBest);
         this.SetBestStatistics(GameCore.core.profile.statsBest[(int)GameCore.core.lastGameType]);
 
-        if ((int)GameCore.core.lastGameType == (int)GameType.Classic)
+        if (GameCore.core.lastGameType == GameType.Classic)
         {
             GameCore.core.UpdateLeaderboard(SocialLeaderboard.Score, GameCore.core.profile.statsBest[(int)GameCore.core.lastGameType].totalScore);
             GameCore.core.UpdateLeaderboard(SocialLeaderboard.Distance, GameCore.core.profile.statsBest[(int)GameCore.core.lastGameType].totalDistance * 10f);
@@ -3544,7 +3544,7 @@ public class TitleScreenController : MonoBehaviour
             AddStatisticItemToPanel("Games Played", statistics.gamesPlayed.ToString(), false);
             AddStatisticItemToPanel("Goals Completed", statistics.goalsCompleted.ToString(), false);
             AddStatisticItemToPanel("Goals Dismissed", statistics.goalsDismissed.ToString(), false);
-            if (all || statistics == GameCore.core.profile.statsTotals[0])
+            if (all || statistics == GameCore.core.profile.statsTotals[(int)GameType.Classic])
             {
                 AddStatisticItemToPanel("Weekly Goals Completed", statistics.weeklyGoalsCompleted.ToString(), false);
             }
@@ -3632,7 +3632,7 @@ public class TitleScreenController : MonoBehaviour
 
     public StatisticsItem AddStatisticItemToPanel(string Title, string Value, bool IsNewHigh)
     {
-        float magicItemHeightNumber = 45f;
+        float itemHeight = 45f;
 
         StatisticsItem statisticItem;
         GameObject item;
@@ -3643,14 +3643,14 @@ public class TitleScreenController : MonoBehaviour
         statisticItem.title = Title;
         statisticItem.value = Value;
         statisticItem.isNewHigh = IsNewHigh;
-        if (this.itemPanel.rect.height < magicItemHeightNumber * itemPosition + 55f)
+        if (this.itemPanel.rect.height < itemHeight * itemPosition + 55f)
         {
-            this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, magicItemHeightNumber * itemPosition + 55f);
+            this.itemPanel.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, itemHeight * itemPosition + 55f);
         }
         RectTransform rect = statisticItem.GetComponent<RectTransform>();
         statisticItem.transform.SetParent(itemPanel.transform);
         rect.localScale = new Vector3(1f, 1f, 1f);
-        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * magicItemHeightNumber + 5f, 45f);
+        rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, itemPosition * itemHeight + 5f, itemHeight);
         rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 5f, itemPanel.rect.width);
         itemPosition += 1f;
         statisticItems.Add(statisticItem);
