@@ -125,8 +125,8 @@ namespace SuperPuckJam.Host
 			title.ModeCanvas = Build.Canvas("ModeCanvas", canvas, false);
 			Transform mode = title.ModeCanvas.transform;
 			Build.Text("ModeTitle", mode, "Choose a game mode");
-			Build.Button("Classic", mode, () => title.StartGame(0));
-			Build.Button("Casual", mode, () => title.StartGame(1));
+			Build.Button("Classic", mode, () => title.StartGame((int)GameType.Classic));
+			Build.Button("Casual", mode, () => title.StartGame((int)GameType.Casual));
 			title.RememberGameModeMain = Build.Toggle("RememberMode", mode);
 			Build.Button("CloseMode", mode, title.HideModeCanvas);
 

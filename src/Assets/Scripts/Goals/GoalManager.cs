@@ -566,7 +566,7 @@ public class GoalManager : MonoBehaviour {
 		int specNum;
 
 		float goalsCompleted;
-		goalsCompleted = GameCore.core.profile.statisticsTotals.goalsCompleted - GameCore.core.profile.statsTotals[1].goalsCompleted / 3f;
+		goalsCompleted = GameCore.core.profile.statisticsTotals.goalsCompleted - GameCore.core.profile.statsTotals[(int)GameType.Casual].goalsCompleted / 3f;
 
 		if (WeeklyMode)
 		{
@@ -1058,7 +1058,7 @@ public class GoalManager : MonoBehaviour {
 		int rand = UnityEngine.Random.Range(0,10);
 		Goal returnGoal = null;
 		float goalsCompleted;
-		goalsCompleted = GameCore.core.profile.statisticsTotals.goalsCompleted - GameCore.core.profile.statsTotals[1].goalsCompleted / 3f;
+		goalsCompleted = GameCore.core.profile.statisticsTotals.goalsCompleted - GameCore.core.profile.statsTotals[(int)GameType.Casual].goalsCompleted / 3f;
 		bool isDouble =  (WeeklyMode && goalsCompleted > 25) || UnityEngine.Random.Range(0,5) < 2;
 
 		switch (rand)

@@ -1,5 +1,3 @@
-using SuperPuckJamData;
-
 public enum GameType
 {
 	Classic = 0,
