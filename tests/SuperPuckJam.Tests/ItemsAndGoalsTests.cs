@@ -5,7 +5,7 @@ using SuperPuckJamData;
 using UnityEngine;
 using Xunit;
 
-public class SlipTests
+public class ItemsAndGoalsTests
 {
 	static string EventMessage(string action, string eventId, float discount)
 	{
